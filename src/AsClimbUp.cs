@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares nothing beyond AsState.
+/// </summary>
+public class AsClimbUp : AsState
+{
+    
+}
