@@ -539,8 +539,7 @@ public class Abhimanyu : StateMachine
         m_camTransformedInputDirection = m_camTransformedInputDirection.normalized * m_inputMagnitude;
 
         m_transformedInputDirection = m_transform.InverseTransformDirection(m_camTransformedInputDirection);
-        m_transformedInputDirection = new Vector3(m_transformedInputDirection.x, 0, m_transformedInputDirection.z);
-        m_transformedInputDirection.Normalize();
+        m_transformedInputDirection = new Vector3(m_transformedInputDirection.x, 0, m_transformedInputDirection.z).normalized;
 
         // Full stick with scalar 2 gives a local vector of length 2.
         m_transformedInputDirection *= m_inputMagnitude * m_inputFactors.m_inputDirectionScalar;

@@ -105,6 +105,7 @@ public class BgMusicDJ : MonoBehaviour
             temp.Stop();
         }
 
+        m_musicLast = m_music;
         m_music = type;
             switch (m_music)
             {
@@ -119,9 +120,9 @@ public class BgMusicDJ : MonoBehaviour
                     temp = m_bgmHighAsFuck;
                     break;
             }
-            // The new source starts silent. m_musicLast is left alone, so the previous target
-            // becomes the one Update fades out. Example: Low settled, SetMusic(Mid) plays Mid at
-            // 0, then Low fades out as Mid rises.
+            // The new source starts silent and the previous target becomes the one Update fades
+            // out. Example: Low settled, SetMusic(Mid) plays Mid at 0, then Low fades out as Mid
+            // rises.
             temp.volume = 0;
             temp.Play();
     }
@@ -277,6 +278,7 @@ public class BgMusicDJ : MonoBehaviour
             temp.Stop();
         }
 
+        m_hawaLast = m_hawa;
         m_hawa = type;
         switch (m_hawa)
         {

@@ -26,8 +26,8 @@ public class FadeOut : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // Falls back to an Image on the same object. Without one, the object is destroyed, since
-        // Update writes to it.
+        // Falls back to an Image on the same object. Without one, the object is destroyed, and
+        // disabled first since Update writes to it and Destroy waits for the end of the frame.
         if (m_image == null)
         {
             m_image = GetComponent<Image>();
@@ -35,6 +35,7 @@ public class FadeOut : MonoBehaviour {
 		
         if (m_image == null)
         {
+            this.enabled = false;
             Destroy(gameObject);
             return;
         }

@@ -307,7 +307,7 @@ public class GameData : MonoBehaviour {
         if (totalTimePlayed <= 0) {
             return 0;
         }
-        int averageDamagePerMinute = Mathf.RoundToInt (missionsData.levelsProData[level].totalDamage / totalTimePlayed) / 60;
+        int averageDamagePerMinute = Mathf.RoundToInt (missionsData.levelsProData[level].totalDamage / totalTimePlayed);
         return averageDamagePerMinute;
     }
 
@@ -350,7 +350,7 @@ public class GameData : MonoBehaviour {
         return missionsData.levelsProData[level].totalDEFEnmeyKilled;
     }
     public int GetMagicalEnemyUnitsKilled (int level) {
-        return missionsData.levelsProData[level].totalMAGEnmeyKilled;
+        return missionsData.levelsProData[level].totalSUPEnmeyKilled;
     }
     public int GetTankEnemyUnitsKilled (int level) {
         return missionsData.levelsProData[level].totalTANKEnmeyKilled;

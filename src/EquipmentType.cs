@@ -1,0 +1,11 @@
+/// <summary>
+/// The kind of item an inventory call is about. Each kind has its own current item in
+/// InventorySystem.
+/// </summary>
+public enum EquipmentType
+{
+	Sword,
+	Armour,
+	Bow,
+	Arrow
+}
