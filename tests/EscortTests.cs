@@ -13,6 +13,7 @@ public class EscortTests
     // placed at the mission's hodorPosition. Returns the inactive SpawnManager's mission.
     static MissionConfiguration Escort(out SpawnManager manager)
     {
+        Host.Reset();
         MissionConfiguration mission = MissionScene.Build(1, out manager);
         mission.hodorPosition = MissionScene.Child(null, "HodorPosition", new Vector3(2, 0, 0)).transform;
 

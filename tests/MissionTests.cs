@@ -4,94 +4,20 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-/// <summary>
-/// A mission scene as the game's scenes hold it: GameData with one of the shipped missions current,
-/// the hero, EnemyRegistry, EnemyConfig, a pool of a plain enemy under the pools, and SpawnManager with
-/// the mission's MissionConfiguration (named as the mission's m_waveName). SpawnManager is returned
-/// inactive so the caller adds sub-waves and points, then activates it as loading the scene does.
-/// </summary>
-static class MissionScene
-{
-    public const string EnemyPool = "Skeleton";
-    static GameObject s_prefabs;
-
-    public static MissionConfiguration Build(int mission, out SpawnManager manager)
-    {
-        Host.Reset();
-        GameScene.StartGame(g => g.missionsData.currentMissionData = g.missionsData.missions[mission]);
-        HeroScene.BuildHero(new Vector3(0, 0, -20));
-        new GameObject("EnemyRegistry").AddComponent<EnemyRegistry>();
-        GameObject configs = new GameObject("EnemyConfig");
-        configs.SetActive(false);
-        EnemyConfig config = configs.AddComponent<EnemyConfig>();
-        config.m_angleConfigs = new[] { new EnemyConfig.AngleConfig { m_name = "" } };
-        config.m_followConfigs = new[] { new EnemyConfig.FollowConfig { m_name = "" } };
-        config.m_tauntConfigs = new[] { new EnemyConfig.TauntConfig { m_name = "" } };
-        configs.SetActive(true);
-
-        s_prefabs = new GameObject("Prefabs");
-        s_prefabs.SetActive(false);
-        GameObject enemy = Prefab("Skeleton");
-        enemy.AddComponent<Animator>();
-        enemy.AddComponent<Enemy>();
-        enemy.AddComponent<EnemyState>().m_name = "Idle";
-        enemy.AddComponent<EnemyState>().m_name = "Death";
-        SmartPool pool = Child(PoolsManager.m_instance.transform, EnemyPool, Vector3.zero).AddComponent<SmartPool>();
-        pool.m_poolName = EnemyPool;
-        pool.m_prefab = enemy;
-
-        GameObject root = new GameObject("SpawnManager");
-        root.SetActive(false);
-        manager = root.AddComponent<SpawnManager>();
-        MissionConfiguration configuration = Child(root.transform, "Mission", Vector3.zero).AddComponent<MissionConfiguration>();
-        configuration.m_name = GameData.Instance.missionsData.currentMissionData.m_waveName;
-        configuration.OnMissionStart = new UnityEvent();
-        configuration.OnMissionEnd = new UnityEvent();
-        configuration.missionWaves = new List<SpawnSubWave>();
-        return configuration;
-    }
-
-    /// <summary>
-    /// A prefab: active itself but under an inactive holder, so it never wakes; its copies do.
-    /// </summary>
-    public static GameObject Prefab(string name)
-    {
-        return Child(s_prefabs.transform, name, Vector3.zero);
-    }
-
-    public static SpawnSubWave Wave(Transform parent, float delay, float delta, int cap, params Vector3[] points)
-    {
-        SpawnSubWave wave = Child(parent, "Wave", Vector3.zero).AddComponent<SpawnSubWave>();
-        wave.m_spawnDelay = delay;
-        wave.m_spawnDelta = delta;
-        wave.maxActiveEnemyPerWave = cap;
-        wave.beforeSpawning = new UnityEvent();
-        wave.afterSpawning = new UnityEvent();
-        wave.onWaveEnd = new UnityEvent();
-        wave.subWaves = new List<SpawnSubWave>();
-        wave.m_spawnPoints = Array.ConvertAll(points, p => Point(wave.transform, p, SpawnPoint.HittableType.AnyWeapon));
-        return wave;
-    }
-
-    public static SpawnPoint Point(Transform parent, Vector3 position, SpawnPoint.HittableType type, string pool = EnemyPool)
-    {
-        SpawnPoint point = Child(parent, "SpawnPoint", position).AddComponent<SpawnPoint>();
-        point.m_enemyPool = pool;
-        point.m_hittableType = type;
-        return point;
-    }
-
-    public static GameObject Child(Transform parent, string name, Vector3 position)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        go.transform.position = position;
-        return go;
-    }
-}
-
 public class MissionTests
 {
+    // The start: the example's scene plays the first mission to its end; the hero's arrows kill the
+    // wave's three skeletons and the kills are saved.
+    [Fact]
+    public void Start_PlaysTheFirstMissionToItsEnd()
+    {
+        Host.Reset();
+        Program.Main();
+        Assert.Equal(3, GameData.Instance.GetEnemyKilledByRanged(0));
+        Assert.Contains("\"totalEnemyKill\":3", SyncClient.Instance.GetData("MissionsProData"));
+        Assert.Empty(Host.Exceptions);
+    }
+
     static void Log(UnityEvent e, List<string> log, string what)
     {
         e.AddListener(() => log.Add(what));
@@ -104,6 +30,7 @@ public class MissionTests
     public void Mission_SpawnsFromPool_DeathsFreeSlots_LastDeathEndsWaveThenMission()
     {
         var log = new List<string>();
+        Host.Reset();
         MissionConfiguration mission = MissionScene.Build(0, out SpawnManager manager);
         SpawnSubWave wave = MissionScene.Wave(mission.transform, 2f, 1f, 2,
             new Vector3(0, 0, 10), new Vector3(3, 0, 10), new Vector3(-3, 0, 10));
@@ -171,6 +98,7 @@ public class MissionTests
     public void SubWave_CompleteOnlyOnceStartedWithChildrenDone_MissingPoolUsesUpItsPoint()
     {
         var log = new List<string>();
+        Host.Reset();
         MissionConfiguration mission = MissionScene.Build(0, out SpawnManager manager);
         SpawnSubWave parent = MissionScene.Wave(mission.transform, 0f, 1f, 2);
         SpawnSubWave child = MissionScene.Wave(parent.transform, 1f, 1f, 2);
@@ -203,6 +131,7 @@ public class MissionTests
     [Fact]
     public void GameOver_DeactivatesEnemies_StopsHeroAndWaves()
     {
+        Host.Reset();
         MissionConfiguration mission = MissionScene.Build(0, out SpawnManager manager);
         SpawnSubWave wave = MissionScene.Wave(mission.transform, 0f, 3f, 5,
             new Vector3(0, 0, 10), new Vector3(3, 0, 10));
@@ -234,6 +163,7 @@ public class MissionTests
     [InlineData(SpawnPoint.HittableType.OnlySword, SpawnPoint.HittableType.OnlyArrow, false)]
     public void ClosestEnemy_ByHittableType(SpawnPoint.HittableType asked, SpawnPoint.HittableType enemyType, bool eligible)
     {
+        Host.Reset();
         MissionConfiguration mission = MissionScene.Build(0, out SpawnManager manager);
         SpawnPoint near = MissionScene.Point(mission.transform, new Vector3(0, 0, -15), enemyType);
         SpawnPoint far = MissionScene.Point(mission.transform, new Vector3(0, 0, 10), SpawnPoint.HittableType.AnyWeapon);
@@ -250,6 +180,7 @@ public class MissionTests
     [Fact]
     public void ClosestEnemy_SkipsFlaggedEnemiesBelowGround()
     {
+        Host.Reset();
         MissionConfiguration mission = MissionScene.Build(0, out SpawnManager manager);
         SpawnPoint low = MissionScene.Point(mission.transform, new Vector3(0, -1f, -18), SpawnPoint.HittableType.AnyWeapon);
         SpawnPoint far = MissionScene.Point(mission.transform, new Vector3(0, 0, 10), SpawnPoint.HittableType.AnyWeapon);
