@@ -1,13 +1,7 @@
 using System;
 
 [Serializable]
-public class ArmourSchematics : Schematics
+public class ArmourSchematics : Schematics<ArmourLevelData>
 {
 	public ElementalEffectType elementalEffectType;
-	public ArmourLevelData[] schematicsLevelDatas;
-
-	public override SchematicsLevelData GetLevelData(int index)
-	{
-		return schematicsLevelDatas[index];
-	}
 }

@@ -1,13 +1,7 @@
 using System;
 
 [Serializable]
-public class ArrowSchematics : Schematics
+public class ArrowSchematics : Schematics<ArrowLevelData>
 {
 	public ElementalEffectType elementalEffectType;
-	public ArrowLevelData[] schematicsLevelDatas;
-
-	public override SchematicsLevelData GetLevelData(int index)
-	{
-		return schematicsLevelDatas[index];
-	}
 }

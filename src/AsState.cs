@@ -86,7 +86,7 @@ public class AsState : State
     {
         base.OnAnimMove();
 
-        if (m_rigidbody.isKinematic || Time.deltaTime <= 0)
+        if (m_rigidbody.isKinematic)
             return;
 
         Vector3 velocity = m_animator.deltaPosition / Time.deltaTime;

@@ -1,12 +1,6 @@
 using System;
 
 [Serializable]
-public class BowSchematics : Schematics
+public class BowSchematics : Schematics<BowLevelData>
 {
-	public BowLevelData[] schematicsLevelDatas;
-
-	public override SchematicsLevelData GetLevelData(int index)
-	{
-		return schematicsLevelDatas[index];
-	}
 }

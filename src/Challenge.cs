@@ -2,13 +2,12 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The challenges (names and targets) and the player's progress on each, read from "ChallengeProData".
+/// The challenges' targets and the player's progress on each, read from "ChallengeProData".
 /// </summary>
 [Serializable]
 public class Challenge {
     public const string challengeProData = "ChallengeProData";
 
-    public string[] challengeNames;
     public int[] challengeTargets;
     [HideInInspector] public int[] challengeProgress;
 

@@ -22,7 +22,6 @@ public class Enemy : StateMachine {
 	public bool isArmour;
 	public float m_maxArmour = 100f;
 	public float m_health { get; private set; }
-	public float m_armour { get; private set; }
 
 	public float m_healthRatio{
 		get{ return m_health / m_maxHealth; }
@@ -73,6 +72,7 @@ public class Enemy : StateMachine {
 	public Animator m_animator { get; private set; }
 	public Rigidbody m_rigidbody { get; private set; }
 
+	private float m_armour;
 	private EnemyActionCondition m_actionCondition;
 	private string m_pool = string.Empty;
 

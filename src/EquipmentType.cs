@@ -4,7 +4,6 @@
 /// </summary>
 public enum EquipmentType
 {
-	Sword,
 	Armour,
 	Bow,
 	Arrow

@@ -117,12 +117,18 @@ public class InventorySystem
 	}
 
 	/// <summary>
-	/// Gives the item back its level's full durability. The cost is taken by the caller.
+	/// Takes the repair cost and gives the item back its level's full durability. When the player
+	/// can't pay, nothing changes and false is returned.
 	/// </summary>
-	public void RepairEquipment(EquipmentType equipmentType, int index)
+	public bool RepairEquipment(ItemCost repairCost, EquipmentType equipmentType, int index)
 	{
+		if (!ConsumeCost(repairCost))
+		{
+			return false;
+		}
 		SchematicsProgress progress = GetProgress(equipmentType, index);
 		progress.noOfMissionDurable = GetSchematics(equipmentType, index).GetLevelData(progress.currentLevel - 1).durability;
+		return true;
 	}
 
 	/// <summary>

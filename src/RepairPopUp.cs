@@ -33,17 +33,11 @@ public class RepairPopUp : MonoBehaviour
 	/// </summary>
 	public void OnRepairClick()
 	{
-		if (!GameData.Instance.inventorySystem.ConsumeCost(repairCost))
+		if (!GameData.Instance.inventorySystem.RepairEquipment(repairCost, equipmentType, itemIndex))
 		{
 			return;
 		}
-		GameData.Instance.inventorySystem.RepairEquipment(equipmentType, itemIndex);
 		gameObject.SetActive(false);
 		OnRepair();
-	}
-
-	public void OnBackClick()
-	{
-		gameObject.SetActive(false);
 	}
 }

@@ -19,3 +19,17 @@ public abstract class Schematics
 	/// </summary>
 	public abstract SchematicsLevelData GetLevelData(int index);
 }
+
+/// <summary>
+/// The schematics of one kind of item, with that kind's level data.
+/// </summary>
+[Serializable]
+public abstract class Schematics<T> : Schematics where T : SchematicsLevelData
+{
+	public T[] schematicsLevelDatas;
+
+	public override SchematicsLevelData GetLevelData(int index)
+	{
+		return schematicsLevelDatas[index];
+	}
+}

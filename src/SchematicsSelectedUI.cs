@@ -24,12 +24,8 @@ public class SchematicsSelectedUI : MonoBehaviour
 		weaponDescription.font = Singleton<Localization>.Instance.defaultFont;
 	}
 
-	/// <summary>
-	/// A hidden panel stops the repair button's blinking.
-	/// </summary>
 	public virtual void OnDisable()
 	{
-		CancelInvoke();
 	}
 
 	public virtual void OnRepair()
@@ -42,10 +38,8 @@ public class SchematicsSelectedUI : MonoBehaviour
 	/// </summary>
 	public void OnRepair(SchematicsLevelData schematicsLevelData, int index, EquipmentType equipmentType)
 	{
-		InventorySystem inventorySystem = GameData.Instance.inventorySystem;
-		if (inventorySystem.ConsumeCost(schematicsLevelData.repairCost))
+		if (GameData.Instance.inventorySystem.RepairEquipment(schematicsLevelData.repairCost, equipmentType, index))
 		{
-			inventorySystem.RepairEquipment(equipmentType, index);
 			SetValue();
 		}
 	}

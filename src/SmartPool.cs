@@ -31,13 +31,9 @@ public class SmartPool : MonoBehaviour
         return item;
     }
 
-    /// <summary>
-    /// An item despawned twice is kept once, so it is never handed out twice.
-    /// </summary>
     public void DespawnItem(GameObject item)
     {
         item.SetActive(false);
-        if(!m_despawned.Contains(item))
-            m_despawned.Add(item);
+        m_despawned.Add(item);
     }
 }

@@ -9,8 +9,6 @@ using Cloud;
 public class SyncClient : MonoBehaviour {
     public static SyncClient Instance { get; private set; }
 
-    public const string DatasetName = "PlayerProgress";
-
     public IdentityCredentials Credentials { get; private set; }
     Dataset m_dataset;
 
@@ -19,7 +17,7 @@ public class SyncClient : MonoBehaviour {
             Destroy (gameObject);
         } else {
             Credentials = new IdentityCredentials ();
-            m_dataset = new Dataset (DatasetName);
+            m_dataset = new Dataset ("PlayerProgress");
             Instance = this;
             DontDestroyOnLoad (gameObject);
         }

@@ -11,7 +11,7 @@ public class UpgradePopUp : MonoBehaviour
 	public Text goldRequired;
 	public Text resourceValue;
 
-	protected SchematicsLevelData nextLevelData;
+	SchematicsLevelData nextLevelData;
 
 	/// <summary>
 	/// nextLevelData is the level the upgrade leads to. Its upgradingCost is the price.
@@ -40,10 +40,5 @@ public class UpgradePopUp : MonoBehaviour
 
 	public virtual void UpgradeItem()
 	{
-	}
-
-	public void OnBackClick()
-	{
-		gameObject.SetActive(false);
 	}
 }

@@ -19,9 +19,4 @@ public class UpgradeReqiredPopUp : MonoBehaviour
 		this.attributeValue.text = Utility.ConvertIntToString(attributeValue);
 		playerLevel.text = Utility.ConvertIntToString(charLevel);
 	}
-
-	public void OnBackClick()
-	{
-		gameObject.SetActive(false);
-	}
 }

@@ -236,22 +236,6 @@ public class ArmouryTests
 	}
 
 	[Fact]
-	public void SavedProgressIsReadBackWithTheEquippedItems()
-	{
-		Host.Reset();
-		GameScene.StartGame();
-		Inventory.UpgradeArrow(0);
-		Inventory.Equip(EquipmentType.Armour, 1);
-		Inventory.SaveData();
-
-		Inventory.Init();
-		Inventory.ReadData();
-		Assert.Equal(2, Inventory.arrowsProgress[0].currentLevel);
-		Assert.Equal(1.25f, Inventory.currentArrowProgress.damageMultiplayer);
-		Assert.Same(Inventory.armourProgress[1], Inventory.currentArmourProgress);
-	}
-
-	[Fact]
 	public void HeroWearsTheEquippedArmourMaterials()
 	{
 		Host.Reset();

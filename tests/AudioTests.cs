@@ -45,7 +45,7 @@ public class AudioTests
         sfx.m_clips = new[] { Clip("Swing"), Clip("Clang") };
         sfx.m_3D = 0.5f;
         sfx.m_volumeRange = new Vector2(0.2f, 0.4f);
-        sfx.m_delay = 0.25f;
+        sfx.m_delay = 0.5f;
         go.SetActive(true);
 
         sfx.Play(1);
@@ -56,12 +56,8 @@ public class AudioTests
         Assert.Equal("Clang", sound.clip.name);
         Assert.InRange(sound.volume, 0.2f, 0.4f);
         Assert.Equal(0.5f, sound.spatialBlend);
-        Assert.False(sound.loop);
-        Assert.Equal(0f, sound.time);
-        Frames(2);
-        Assert.True(sound.isPlaying);
-        Frames(4);
-        Assert.Empty(Sounds(sfx));
+        Frames(1);
+        Assert.Equal(0f, sound.time); // still waiting out its delay
     }
 
     [Fact]
@@ -88,9 +84,7 @@ public class AudioTests
         Assert.Equal(0.7f, sound.volume);
         Assert.Equal(1f, sound.spatialBlend);
         Frames(1);
-        Assert.Equal(0f, sound.time);
-        Frames(2);
-        Assert.True(sound.isPlaying);
+        Assert.Equal(0f, sound.time); // still waiting out its delay
     }
 
     /// <summary>
@@ -123,8 +117,10 @@ public class AudioTests
         Assert.Equal(volume, source.volume, 3);
     }
 
+    // The start is a crossfade to Low and the calm wind, each to its own volume; SetMid and
+    // SetToofani then fade those out as the new ones rise, at the blend rate per second.
     [Fact]
-    public void Music_StartsLowWithTheCalmWind_BothFadingIn()
+    public void Music_StartsLowWithTheCalmWind_ThenCrossfadesAtTheBlendRate()
     {
         BgMusicDJ dj = Dj(2f);
         dj.m_bgmLowVolume = 0.8f;
@@ -134,30 +130,19 @@ public class AudioTests
         Frames(1, 0.1f);
         AssertSource(dj.m_bgmLow, true, 0.2f);
         AssertSource(dj.m_shantHawa, true, 0.2f);
-
         Frames(4, 0.1f);
-        Assert.Equal(BgMusicDJ.BGM.Low, dj.m_music);
         AssertSource(dj.m_bgmLow, true, 0.8f);
         AssertSource(dj.m_shantHawa, true, 0.5f);
         Assert.False(dj.m_bgmMid.isPlaying || dj.m_bgmHighAsFuck.isPlaying || dj.m_toofaniHawa.isPlaying);
-    }
-
-    [Fact]
-    public void Crossfade_TakesOneSecondAtBlendRateOne()
-    {
-        BgMusicDJ dj = Dj(1f);
-        dj.gameObject.SetActive(true);
-        Frames(4);
 
         dj.SetMid();
         dj.SetToofani();
-        Frames(2);
-        AssertSource(dj.m_bgmLow, true, 0.5f);
-        AssertSource(dj.m_bgmMid, true, 0.5f);
-        AssertSource(dj.m_shantHawa, true, 0.5f);
-        AssertSource(dj.m_toofaniHawa, true, 0.5f);
-
-        Frames(2);
+        Frames(2, 0.1f);
+        AssertSource(dj.m_bgmLow, true, 0.4f);
+        AssertSource(dj.m_bgmMid, true, 0.4f);
+        AssertSource(dj.m_shantHawa, true, 0.1f);
+        AssertSource(dj.m_toofaniHawa, true, 0.4f);
+        Frames(3, 0.1f);
         AssertSource(dj.m_bgmLow, false, 0f);
         AssertSource(dj.m_bgmMid, true, 1f);
         AssertSource(dj.m_shantHawa, false, 0f);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
@@ -20,63 +19,38 @@ public class SituationCall : MonoBehaviour
 }
 
 /// <summary>
-/// An enemy scene as a mission scene holds it: the hero at the origin, EnemyRegistry, EnemyConfig,
-/// enemy prefabs in pools, and a SpawnManager whose mission "Mission1" starts one sub-wave over
-/// spawn points. Prefabs are made inactive, as assets.
+/// An enemy scene: MissionScene's mission scene with the hero moved to the origin; Wave adds one
+/// sub-wave that the mission starts, over the given spawn points, and activates SpawnManager.
+/// Enemy prefabs are made inactive, as assets, so boss tests can also activate one in place; their
+/// pools take the prefabs' names, and MissionScene already holds a "Skeleton" pool.
 /// </summary>
 public static class EnemyScene
 {
-    public static int MissionsEnded;
+    static SpawnManager s_manager;
+    static MissionConfiguration s_mission;
 
     public static Abhimanyu Start()
     {
         Host.Reset();
-        Abhimanyu hero = HeroScene.BuildHero(Vector3.zero);
-        new GameObject("EnemyRegistry").AddComponent<EnemyRegistry>();
-        GameObject go = Inactive("EnemyConfig");
-        EnemyConfig config = go.AddComponent<EnemyConfig>();
-        config.m_angleConfigs = new[] { new EnemyConfig.AngleConfig { m_name = "Front" } };
-        config.m_followConfigs = new[] { new EnemyConfig.FollowConfig { m_name = "Near" } };
-        config.m_tauntConfigs = new[] { new EnemyConfig.TauntConfig { m_name = "Roar" } };
-        go.SetActive(true);
+        s_mission = MissionScene.Build(0, out s_manager);
+        Abhimanyu hero = Abhimanyu.Instance;
+        hero.transform.position = Vector3.zero;
         return hero;
     }
 
     public static SpawnSubWave Wave(int cap, params SpawnPoint[] points)
     {
-        GameObject go = Inactive("SpawnManager");
-        go.AddComponent<SpawnManager>();
-        GameObject missionGo = Child(go, "Mission1", Vector3.zero);
-        MissionConfiguration mission = missionGo.AddComponent<MissionConfiguration>();
-        mission.m_name = "Mission1";
-        SpawnSubWave wave = missionGo.AddComponent<SpawnSubWave>();
+        SpawnSubWave wave = MissionScene.Wave(s_mission.transform, 0f, 1f, cap);
         wave.m_spawnPoints = points;
-        wave.maxActiveEnemyPerWave = cap;
-        wave.subWaves = new List<SpawnSubWave>();
-        wave.beforeSpawning = new UnityEvent();
-        wave.afterSpawning = new UnityEvent();
-        wave.onWaveEnd = new UnityEvent();
-        mission.missionWaves = new List<SpawnSubWave> { wave };
-        mission.OnMissionStart = new UnityEvent();
-        mission.OnMissionStart.AddListener(wave.Spawn);
-        mission.OnMissionEnd = new UnityEvent();
-        MissionsEnded = 0;
-        mission.OnMissionEnd.AddListener(() => MissionsEnded++);
-        go.SetActive(true);
+        s_mission.missionWaves.Add(wave);
+        s_mission.OnMissionStart.AddListener(wave.Spawn);
+        s_manager.gameObject.SetActive(true);
         return wave;
     }
 
     public static SpawnPoint Point(string pool, Vector3 at, SpawnPoint.HittableType type = SpawnPoint.HittableType.AnyWeapon)
     {
-        GameObject go = new GameObject("SpawnPoint");
-        go.transform.position = at;
-        SpawnPoint point = go.AddComponent<SpawnPoint>();
-        point.m_enemyPool = pool;
-        point.m_hittableType = type;
-        point.m_angleConfigName = "Front";
-        point.m_followConfigName = "Near";
-        point.m_tauntConfigName = "Roar";
-        return point;
+        return MissionScene.Point(null, at, type, pool);
     }
 
     public static string Pool(Component prefab)

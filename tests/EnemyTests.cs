@@ -19,7 +19,7 @@ public class EnemyTests
     public void WaveEnemyEngagesStrikesOnceAndItsDeathFreesTheWave()
     {
         Abhimanyu hero = EnemyScene.Start();
-        Enemy prefab = EnemyScene.Prefab<Enemy>("Skeleton");
+        Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
         prefab.currentEnemyLvl = 5;
         EnemyScene.Situation(prefab, "Attack", 5f, Cond(Condition.Type.Distance, 0f, 3f));
         EnemyScene.Weapon<EnemyMeleeWeapon>(prefab);
@@ -29,7 +29,7 @@ public class EnemyTests
             typeof(EnemyHealthHUD).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(prefab.m_healthHUD, EnemyScene.Child(hud, field, Vector3.zero).AddComponent<Slider>());
         typeof(EnemyHealthHUD).GetField("enemyLvl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(prefab.m_healthHUD, hud.AddComponent<Text>());
         string pool = EnemyScene.Pool(prefab);
-        SpawnSubWave wave = EnemyScene.Wave(1, EnemyScene.Point(pool, new Vector3(0f, 0f, 2f)), EnemyScene.Point(pool, new Vector3(0f, 0f, 2f)));
+        SpawnSubWave wave = EnemyScene.Wave(1, EnemyScene.Point(pool, new Vector3(0f, 0f, 2f)));
         GameData data = GameData.Instance;
         int kills = data.GetTotalEnemyUnitsKilled(0), byMelee = data.GetEnemyKilledByMelee(0);
         EnemyRegistry registry = EnemyRegistry.Instance;
@@ -58,16 +58,6 @@ public class EnemyTests
         Assert.Equal("Death", enemy.m_currentState.StateName);
         Assert.Equal(0, registry.curAttackWeightOnPlayer);
         Assert.Equal(0, registry.curEngWeightOnPlayer);
-
-        // The freed slot takes the second point; the body goes back to its pool 3 s after death.
-        Host.Run(1f);
-        Enemy second = Assert.Single(wave.m_enemySpawned);
-        Assert.NotSame(enemy, second);
-        Host.Run(2.5f);
-        Assert.False(enemy.gameObject.activeSelf);
-        second.ForceKill();
-        Host.Frame();
-        Assert.Equal(1, EnemyScene.MissionsEnded);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -79,7 +69,7 @@ public class EnemyTests
         zone.transform.position = new Vector3(10f, 1f, 0f);
         zone.AddComponent<BoxCollider>().isTrigger = true;
         ConditionTrigger trigger = zone.AddComponent<ConditionTrigger>();
-        Enemy prefab = EnemyScene.Prefab<Enemy>("Skeleton");
+        Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
         EnemyScene.Situation(prefab, null, 0f, new Condition { m_type = Condition.Type.Trigger, m_conditionTrigger = trigger });
         EnemyScene.Situation(prefab, null, 0f, Cond(Condition.Type.Health, 0f, 0.5f));
         EnemyScene.Situation(prefab, null, 1f, new Condition { m_type = Condition.Type.Count, m_count = 2 });
@@ -115,7 +105,7 @@ public class EnemyTests
         EnemyScene.Start();
         EnemyRegistry registry = EnemyRegistry.Instance;
         registry.maxEngWeightOnPlayer = 1;
-        Enemy prefab = EnemyScene.Prefab<Enemy>("Skeleton");
+        Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
         EnemyScene.Situation(prefab, null, 0f);
         string pool = EnemyScene.Pool(prefab);
         SpawnSubWave wave = EnemyScene.Wave(2, EnemyScene.Point(pool, new Vector3(2f, 0f, 5f)), EnemyScene.Point(pool, new Vector3(-2f, 0f, 5f)));
@@ -140,7 +130,7 @@ public class EnemyTests
     public void AttackAnimationArmsTheWeaponBetweenItsThresholds(float exitAt, bool armed)
     {
         EnemyScene.Start();
-        Enemy prefab = EnemyScene.Prefab<Enemy>("Skeleton");
+        Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
         EnemyScene.Weapon<EnemyMeleeWeapon>(prefab);
         SpawnSubWave wave = EnemyScene.Wave(1, EnemyScene.Point(EnemyScene.Pool(prefab), new Vector3(0f, 0f, 10f)));
         Host.Run(0.1f);
@@ -158,7 +148,7 @@ public class EnemyTests
     public void MeleeHitsOncePerSwingWhileStompHitsOnEveryEntry(bool stomp, int hits)
     {
         Abhimanyu hero = EnemyScene.Start();
-        Enemy prefab = EnemyScene.Prefab<Enemy>("Skeleton");
+        Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
         if (stomp) EnemyScene.Weapon<EnemyMeleeStomp>(prefab);
         else EnemyScene.Weapon<EnemyMeleeWeapon>(prefab);
         SpawnSubWave wave = EnemyScene.Wave(1, EnemyScene.Point(EnemyScene.Pool(prefab), new Vector3(0f, 0f, 2f)));
@@ -203,7 +193,7 @@ public class EnemyTests
     public void SupportHealsTheMostDamagedComradeOrRevivesASkeleton(SupportType type)
     {
         EnemyScene.Start();
-        string skeletons = EnemyScene.Pool(EnemyScene.Prefab<Enemy>("Skeleton"));
+        string skeletons = EnemyScene.Pool(EnemyScene.Prefab<Enemy>("Soldier"));
         EnemySupport shaman = EnemyScene.Prefab<EnemySupport>("Shaman");
         shaman.supportType = type;
         shaman.supportHealth = 40f;

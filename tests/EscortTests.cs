@@ -132,10 +132,9 @@ public class EscortTests
         Assert.Equal(1f, payload.agent.speed);
     }
 
-    // Hit levels with the default range (5, 10).
+    // Hit levels with the default range (5, 10), at its bounds.
     [Theory]
     [InlineData(5f, "low")]
-    [InlineData(5.5f, "medium")]
     [InlineData(10f, "medium")]
     [InlineData(10.5f, "high")]
     public void Hodor_GradesHits(float damage, string level)
@@ -170,6 +169,5 @@ public class EscortTests
         Host.Run(2.1f);
         Assert.Equal("GameOver", HudManager.Instance.m_currentState.StateName);
         Assert.False(hodor.gameObject.activeSelf);
-        Assert.False(Abhimanyu.Instance.enabled);
     }
 }

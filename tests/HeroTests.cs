@@ -3,40 +3,34 @@ using BrileRex;
 using CnControls;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Events;
 using Xunit;
 
 public class HeroTests
 {
-    // The hero on flat ground (layer 8), settled for a few frames.
-    static Abhimanyu Hero()
+    // The hero on flat ground (layer 8), settled for a few frames; with mission, in MissionScene's
+    // scene (moved to the origin) with SpawnManager running the current mission.
+    static Abhimanyu Hero(bool mission = false)
     {
         Host.Reset();
         CnInputManager.SetAxis("Horizontal", 0);
         CnInputManager.SetAxis("Vertical", 0);
-        Abhimanyu hero = HeroScene.BuildHero(Vector3.zero);
+        Abhimanyu hero;
+        if (mission)
+        {
+            MissionScene.Build(0, out SpawnManager manager);
+            manager.gameObject.SetActive(true);
+            hero = Abhimanyu.Instance;
+            hero.transform.position = Vector3.zero;
+        }
+        else
+        {
+            hero = HeroScene.BuildHero(Vector3.zero);
+        }
         GameObject ground = new GameObject("Ground") { layer = 8 };
         ground.transform.position = new Vector3(0, -0.5f, 0);
         ground.AddComponent<BoxCollider>().size = new Vector3(50, 1, 50);
         Host.Run(0.1f);
         return hero;
-    }
-
-    // What a mission scene adds: EnemyRegistry and a SpawnManager running the current mission.
-    static void Mission()
-    {
-        new GameObject("EnemyRegistry").AddComponent<EnemyRegistry>();
-        GameObject go = new GameObject("SpawnManager");
-        go.SetActive(false);
-        go.AddComponent<SpawnManager>();
-        GameObject child = new GameObject("Mission");
-        child.transform.parent = go.transform;
-        MissionConfiguration mission = child.AddComponent<MissionConfiguration>();
-        mission.m_name = GameData.Instance.missionsData.currentMissionData.m_waveName;
-        mission.missionWaves = new List<SpawnSubWave>();
-        mission.OnMissionStart = new UnityEvent();
-        mission.OnMissionEnd = new UnityEvent();
-        go.SetActive(true);
     }
 
     static string State(StateMachine machine) { return machine.m_currentState.StateName; }
@@ -87,9 +81,7 @@ public class HeroTests
     [Fact]
     public void Damage_ArmourSoaks_DeathEndsTheMission()
     {
-        Abhimanyu hero = Hero();
-        Mission();
-        Host.Frame();
+        Abhimanyu hero = Hero(true);
         float reduction = hero.armourProgress.normalDmgReduction;
         hero.TakeDamage(20, 1, WeaponType.Melee);
         Assert.Equal(hero.armourMaxHealth - 20 * reduction, hero.armourHealth, 3);
@@ -124,7 +116,7 @@ public class HeroTests
 
     [Theory]
     [InlineData(5, "Low")]
-    [InlineData(7, "Medium")]
+    [InlineData(10, "Medium")]
     [InlineData(10.5f, "High")]
     public void Damage_LevelsByRange(float damage, string level)
     {
@@ -142,8 +134,7 @@ public class HeroTests
     [Fact]
     public void Death_IsTerminal()
     {
-        Abhimanyu hero = Hero();
-        Mission();
+        Abhimanyu hero = Hero(true);
         hero.TakeDamage(10000, 0, WeaponType.Melee);
         Host.Frame();
         hero.RequestState("Locomotion");
@@ -216,7 +207,7 @@ public class HeroTests
         Assert.Equal("Melee", State(hero.m_weaponManager));
     }
 
-    // States that forbid a weapon refuse the switch; an empty quiver plays the fail sound instead.
+    // States that forbid a weapon refuse the switch.
     [Theory]
     [InlineData("Dash", false)]
     [InlineData("Locomotion", true)]
@@ -311,31 +302,19 @@ public class HeroTests
     [Fact]
     public void Hits_SwordAndArrowKillAnEnemy()
     {
-        Abhimanyu hero = Hero();
-        Mission();
-        GameObject go = new GameObject("Enemy") { layer = 14 };
-        go.SetActive(false);
-        go.transform.position = new Vector3(0, 0, 10);
-        go.AddComponent<Rigidbody>().useGravity = false;
-        Enemy enemy = go.AddComponent<Enemy>();
-        enemy.m_defaultState = enemy.m_deathState = "";
-        enemy.m_maxHealth = 30;
-        GameObject hit = new GameObject("Hit") { layer = 14 };
-        hit.transform.parent = go.transform;
-        hit.transform.localPosition = Vector3.up;
-        hit.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
-        hit.AddComponent<EnemyCollider>().m_enemy = enemy;
-        go.SetActive(true);
+        Abhimanyu hero = Hero(true);
+        PoolsManager.m_instance.GetPool(MissionScene.EnemyPool).m_prefab.GetComponent<Enemy>().m_maxHealth = 30;
+        Enemy enemy = MissionScene.Point(null, new Vector3(0, 0, 10), SpawnPoint.HittableType.AnyWeapon).Spawn();
         SpawnManager.Instance.RegisterEnemyEx(enemy);
         int level = GameData.Instance.missionsData.currentMissionData.levelNo;
         int killsBefore = GameData.Instance.GetEnemyKilledByRanged(level);
 
         Press("Melee");
-        go.transform.position = new Vector3(0, 0, 1.5f);
+        enemy.transform.position = new Vector3(0, 0, 1.5f);
         Host.Frame();
         Assert.Equal(30 - hero.m_weaponManager.m_hatKeTalwar.damage, enemy.m_health, 3);
 
-        go.transform.position = new Vector3(0, 0, 10);
+        enemy.transform.position = new Vector3(0, 0, 10);
         hero.RequestState("Locomotion");
         Host.Frame();
         Press("Ranged");

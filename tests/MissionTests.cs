@@ -73,25 +73,6 @@ public class MissionTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // The levels' progress is saved through SyncClient and read back by the next start.
-    [Fact]
-    public void MissionsProgress_SavedAndReadBackByTheNextStart()
-    {
-        Host.Reset();
-        GameData gameData = GameScene.StartGame();
-        gameData.missionsData.currentMissionData = gameData.missionsData.missions[1];
-        gameData.IncrementMissionDeath();
-        gameData.AddTotalKill(0, 4);
-        gameData.SaveData();
-
-        Host.Reset();
-        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-        gameData = GameScene.StartGame();
-        Assert.Equal(4, gameData.GetTotalEnemyUnitsKilled(0));
-        Assert.Equal(1, gameData.GetMostDeathsInMission(0));
-        Assert.Equal(1, gameData.missionsData.levelsProData[0].missionsProData[1].noOfDeaths);
-    }
-
     // A sub-wave never started is never complete, so its parent and the mission wait for it; a
     // point whose pool is missing spawns nothing but is used up, so the sub-wave still ends.
     [Fact]

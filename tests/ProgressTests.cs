@@ -40,6 +40,7 @@ public class ProgressTests
         Assert.False(string.IsNullOrEmpty(SyncClient.Instance.GetData(GameData.playerProData)));
     }
 
+    // Player, missions and armoury progress are saved together and read back by the next start.
     [Fact]
     public void SecondStart_ReadsWhatTheFirstSaved()
     {
@@ -47,6 +48,11 @@ public class ProgressTests
         gameData.AddResource(GameResource.Gold, 250);
         gameData.AddResource(GameResource.XP, 40);
         gameData.SetAttributes(AttributeType.DEF, 2);
+        gameData.missionsData.currentMissionData = gameData.missionsData.missions[1];
+        gameData.IncrementMissionDeath();
+        gameData.AddTotalKill(0, 4);
+        gameData.inventorySystem.UpgradeArrow(0);
+        gameData.inventorySystem.Equip(EquipmentType.Armour, 1);
         gameData.SaveData();
 
         gameData = Restart();
@@ -57,6 +63,12 @@ public class ProgressTests
         Assert.Equal(2, gameData.GetAttributePoint(AttributeType.DEF));
         // Base HP 100 at level 1, and each DEF point adds 5%.
         Assert.Equal(110f, gameData.plrLvlUpData.effectedHealthPoint, 3);
+        Assert.Equal(4, gameData.GetTotalEnemyUnitsKilled(0));
+        Assert.Equal(1, gameData.missionsData.levelsProData[0].missionsProData[1].noOfDeaths);
+        InventorySystem inventory = gameData.inventorySystem;
+        Assert.Equal(2, inventory.arrowsProgress[0].currentLevel);
+        Assert.Equal(1.25f, inventory.currentArrowProgress.damageMultiplayer);
+        Assert.Same(inventory.armourProgress[1], inventory.currentArmourProgress);
     }
 
     [Fact]
@@ -116,29 +128,19 @@ public class ProgressTests
         Assert.Equal(3, events);
     }
 
-    [Theory]
-    [InlineData(0, true)]
-    [InlineData(1, false)]
-    public void ReachingLevelTwo_FlagsTheArmouryTutorialUnlessItIsDone(int tutorialCompleted, bool flagged)
-    {
-        GameData gameData = NewGame();
-        PlayerPrefs.SetInt("IsArmouryTutorialCompleted", tutorialCompleted);
-        gameData.AddResource(GameResource.XP, 100);
-
-        gameData.CheckForLevelUp();
-
-        Assert.Equal(flagged, gameData.hasAbhimanyuLevelledUp);
-    }
-
+    // Reaching level two flags the armoury tutorial (TutorialTests runs it) unless it is done;
+    // level three never flags it.
     [Fact]
-    public void ReachingLevelThree_DoesNotFlagTheArmouryTutorial()
+    public void LevelUp_FlagsTheArmouryTutorialOnlyAtLevelTwoUnlessItIsDone()
     {
         GameData gameData = NewGame();
+        PlayerPrefs.SetInt("IsArmouryTutorialCompleted", 1);
         gameData.AddResource(GameResource.XP, 100);
-        gameData.CheckForLevelUp();
-        gameData.hasAbhimanyuLevelledUp = false;
-        gameData.AddResource(GameResource.XP, 200);
+        Assert.True(gameData.CheckForLevelUp());
+        Assert.False(gameData.hasAbhimanyuLevelledUp);
 
+        PlayerPrefs.SetInt("IsArmouryTutorialCompleted", 0);
+        gameData.AddResource(GameResource.XP, 200);
         Assert.True(gameData.CheckForLevelUp());
         Assert.False(gameData.hasAbhimanyuLevelledUp);
     }

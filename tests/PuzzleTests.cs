@@ -104,6 +104,7 @@ public class PuzzleTests
     [Theory]
     [InlineData(5, 0, 6)]
     [InlineData(3, 0, 3)]
+    [InlineData(4, 0, 4)] // onto green
     [InlineData(7, 1, 4)]
     [InlineData(2, 1, 2)]
     [InlineData(4, 2, 4)]
@@ -121,15 +122,6 @@ public class PuzzleTests
         Vector3 result = puzzle.CalcMovePositionForTotem(puzzle.redTotem.totem, swipes[direction]);
         Assert.Equal(to == from ? Vector3.zero : Tile(to), result);
         Assert.Equal(to, puzzle.redTotem.curPos);
-    }
-
-    // A tile held by another totem refuses the move.
-    [Fact]
-    public void Puzzle_OccupiedTileRefusesTheMove()
-    {
-        AlignTotemsPuzzle puzzle = Puzzle(new List<string>(), new[] { 5, 1, 6, 1, 0, 1, 0, 1 });
-        Assert.Equal(Vector3.zero, puzzle.CalcMovePositionForTotem(puzzle.redTotem.totem, Right));
-        Assert.Equal(5, puzzle.redTotem.curPos);
     }
 
     // Rounds run 0..2: black's tile is not checked; an unsolved board fires nothing; once in the

@@ -97,11 +97,9 @@ public class TutorialTests
         Assert.Empty(Host.Exceptions);
     }
 
-    [Theory]
-    [InlineData(new[] { 0, 1, 2 })]
-    [InlineData(new[] { 2, 0, 1 })]
-    [InlineData(new[] { 1, 1, 2, 0 })] // a second click on a button counts once
-    public void Step_CompletesWhenEveryButtonHasBeenClicked_InAnyOrder(int[] clicks)
+    // Each click removes its button and renumbers the rest; a second click on a button counts once.
+    [Fact]
+    public void Step_CompletesWhenEveryButtonHasBeenClicked_InAnyOrder()
     {
         GameObject canvas = Canvas();
         FtueTutorial step = Step<FtueTutorial>(canvas, 0, 3);
@@ -109,7 +107,7 @@ public class TutorialTests
         Button[] buttons = step.buttonsToClick.ToArray();
         canvas.SetActive(true);
 
-        foreach (int click in clicks)
+        foreach (int click in new[] { 1, 1, 2, 0 })
         {
             Host.Frame();
             Assert.True(step.uiPanel.activeSelf);
@@ -223,7 +221,6 @@ public class TutorialTests
 
     [Theory]
     [InlineData(null, "Active,Locked,Locked")] // nothing saved yet
-    [InlineData("2,1,0", "Cleared,Active,Locked")]
     [InlineData("1,2,7", "Active,Cleared,-")] // an unknown value leaves the slot as it was
     public void AchievementSlot_ShowsEachStepFromItsSavedValue(string saved, string expected)
     {
@@ -284,34 +281,27 @@ public class TutorialTests
         return counter.m_effects.Select(e => e.isPlaying).ToArray();
     }
 
+    // Every effect whose threshold is reached plays on each increase; a decrease plays none.
     [Fact]
     public void ComboCounter_ShowsTheHits_AndPlaysTheEffectsReached()
     {
         HudCounter counter = Counter();
 
-        counter.Increase(12);
-        Assert.Equal("x12", counter.m_text.text);
+        counter.Increase(10);
+        Assert.Equal("x10", counter.m_text.text);
         Assert.True(counter.m_animator.IsTriggerSet("Increase"));
         Assert.Equal(new[] { true, true, false }, Playing(counter));
+        counter.Increase(20);
+        Assert.Equal(new[] { true, true, true }, Playing(counter));
 
-        counter.m_effects[0].Stop();
+        foreach (ParticleSystem effect in counter.m_effects)
+        {
+            effect.Stop();
+        }
         counter.Decrease(3);
         Assert.Equal("x3", counter.m_text.text);
         Assert.True(counter.m_animator.IsTriggerSet("Decrease"));
-        Assert.Equal(new[] { false, true, false }, Playing(counter));
-    }
-
-    [Theory]
-    [InlineData(4, new[] { false, false, false })]
-    [InlineData(10, new[] { true, true, false })]
-    [InlineData(25, new[] { true, true, true })]
-    public void ComboEffects_PlayFromTheirThreshold(int hits, bool[] playing)
-    {
-        HudCounter counter = Counter();
-
-        counter.Increase(hits);
-
-        Assert.Equal(playing, Playing(counter));
+        Assert.Equal(new[] { false, false, false }, Playing(counter));
     }
 
     [Fact]

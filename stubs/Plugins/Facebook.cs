@@ -20,9 +20,6 @@ namespace Facebook.Unity
         /// <summary>Host: logs in with the given token (FB.IsLoggedIn is then true).</summary>
         public static void LogIn(string token) { AccessToken.CurrentAccessToken = new AccessToken(token); }
 
-        /// <summary>Host: logs out.</summary>
-        public static void LogOut() { AccessToken.CurrentAccessToken = null; }
-
-        internal static void HostReset() { LogOut(); }
+        internal static void HostReset() { AccessToken.CurrentAccessToken = null; }
     }
 }

@@ -2,20 +2,16 @@
 // agent walks a straight line to its destination at its speed, facing where it goes.
 namespace UnityEngine.AI
 {
-    public struct NavMeshHit
-    {
-        public Vector3 position;
-        public bool hit;
-    }
+    public struct NavMeshHit { }
 
     public static class NavMesh
     {
         public const int AllAreas = -1;
 
-        /// <summary>Every point is on the mesh: answers the point itself.</summary>
+        /// <summary>Every point is on the mesh: always found (the game reads no hit details).</summary>
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, hit = true };
+            hit = default;
             return true;
         }
     }
@@ -29,8 +25,6 @@ namespace UnityEngine.AI
         Vector3 m_destination;
         bool m_hasPath;
         float m_remaining;
-
-        public Vector3 destination { get { return m_destination; } set { SetDestination(value); } }
 
         public bool SetDestination(Vector3 target)
         {

@@ -5,19 +5,16 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok = 0 }
-
     public static class Analytics
     {
         /// <summary>Host: every event sent, in order. Cleared by Host.Reset.</summary>
         public static readonly List<(string name, IDictionary<string, object> data)> Events = new List<(string, IDictionary<string, object>)>();
 
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Events.Add((customEventName, eventData));
             string data = eventData == null ? "" : string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value));
             System.Console.WriteLine("[Analytics] " + customEventName + " {" + data + "}");
-            return AnalyticsResult.Ok;
         }
 
         internal static void HostReset() { Events.Clear(); }

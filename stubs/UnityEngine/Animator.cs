@@ -1,16 +1,14 @@
 // Stand-in for Unity's Animator and StateMachineBehaviour. No clips or transitions: the animator keeps
-// its parameters, speed and layer weights, gives zero root motion, and runs the state behaviours the
-// host gives it through the states the host enters (AddBehaviour, EnterState, ExitState).
+// its parameters and speed, gives zero root motion, and runs the state behaviours the host gives it
+// through the states the host enters (AddBehaviour, EnterState, ExitState).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string name;
         public float normalizedTime;
         public float length;
-        public bool IsName(string name) { return this.name == name; }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -26,7 +24,6 @@ namespace UnityEngine
         Dictionary<string, float> m_floats = new Dictionary<string, float>();
         Dictionary<string, int> m_ints = new Dictionary<string, int>();
         Dictionary<string, bool> m_bools = new Dictionary<string, bool>();  // triggers too
-        Dictionary<int, float> m_layerWeights = new Dictionary<int, float>();
         List<StateMachineBehaviour> m_behaviours = new List<StateMachineBehaviour>();
         int m_behavioursOwner;  // instance id of the animator the behaviours were made for
         [System.NonSerialized] bool m_inState;
@@ -40,22 +37,16 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { m_bools[name] = value; }
         public bool GetBool(string name) { return m_bools.TryGetValue(name, out bool v) && v; }
         public void SetTrigger(string name) { m_bools[name] = true; }
-        public void ResetTrigger(string name) { m_bools[name] = false; }
-        public void SetLayerWeight(int layerIndex, float weight) { m_layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return m_layerWeights.TryGetValue(layerIndex, out float w) ? w : (layerIndex == 0 ? 1f : 0f); }
-
-        public T GetBehaviour<T>() where T : StateMachineBehaviour { return (T)Behaviours().Find(b => b is T); }
+        /// <summary>No clips are blended here: the weights change nothing.</summary>
+        public void SetLayerWeight(int layerIndex, float weight) { }
 
         public Vector3 deltaPosition { get { return Vector3.zero; } }
         public Quaternion deltaRotation { get { return Quaternion.identity; } }
 
         // ---- host side ----
 
-        /// <summary>Host: true while a trigger is set (nothing consumes triggers here; ResetTrigger clears).</summary>
+        /// <summary>Host: true once a trigger is set (nothing consumes triggers here).</summary>
         public bool IsTriggerSet(string name) { return GetBool(name); }
-
-        /// <summary>Host: the state the animator is in (normalizedTime advanced by time and speed).</summary>
-        public AnimatorStateInfo CurrentState { get { return m_state; } }
 
         /// <summary>Host: a state machine behaviour that gets every state's enter, update and exit.</summary>
         public void AddBehaviour(StateMachineBehaviour behaviour) { Behaviours().Add(behaviour); }
@@ -71,13 +62,14 @@ namespace UnityEngine
             return m_behaviours;
         }
 
-        /// <summary>Host: leaves the current state, if any, and enters the named state of the given length in seconds.</summary>
+        /// <summary>Host: leaves the current state, if any, and enters a state of the given length in seconds
+        /// (its name only labels the call: no behaviour here asks for it).</summary>
         public void EnterState(string name, float length = 1f)
         {
             ExitState();
             m_inState = true;
             m_stateTime = 0f;
-            m_state = new AnimatorStateInfo { name = name, length = length };
+            m_state = new AnimatorStateInfo { length = length };
             foreach (var b in Behaviours().ToArray()) b.OnStateEnter(this, m_state, 0);
         }
 
@@ -101,10 +93,8 @@ namespace UnityEngine
                     a.m_state.normalizedTime = a.m_state.length > 0f ? a.m_stateTime / a.m_state.length : 1f;
                     foreach (var b in a.Behaviours().ToArray()) b.OnStateUpdate(a, a.m_state, 0);
                 }
-                a.gameObject.SendMessage("OnAnimatorMove", null, SendMessageOptions.DontRequireReceiver);
+                a.gameObject.SendMessage("OnAnimatorMove", null);
             }
         }
-
-        internal static void HostReset() { }
     }
 }

@@ -1,21 +1,18 @@
 // Stand-in for UnityEngine.GameObject, Component, Behaviour and MonoBehaviour: components, active
 // state with Awake/OnEnable/OnDisable sent as Unity does, GetComponent(s) (InChildren/InParent),
-// SendMessage, coroutines and Invoke (run by Host).
+// the engine's messages, coroutines and Invoke (run by Host).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_components = new List<Component>();
         bool m_activeSelf = true;
         Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true, typeof(Transform)) { }
         internal GameObject(string name, bool active, Type transformType)
         {
@@ -28,10 +25,8 @@ namespace UnityEngine
         }
 
         public Transform transform => m_transform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
 
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeSelf && (m_transform.parent == null || m_transform.parent.gameObject.activeInHierarchy);
@@ -59,8 +54,8 @@ namespace UnityEngine
             {
                 if (active && !activeInHierarchy) return; // a message switched it off again
                 if (!(c is Behaviour b) || b.m_destroyed) continue;
-                if (active && !b.m_awake) { b.m_awake = true; if (b is MonoBehaviour) Host.Send(b, "Awake"); }
-                b.UpdateEnabled();
+                if (active) b.Awaken();
+                else b.UpdateEnabled();
                 if (!active && b is MonoBehaviour mb) mb.StopAllCoroutines();
             }
         }
@@ -78,12 +73,7 @@ namespace UnityEngine
         {
             if (typeof(Transform).IsAssignableFrom(type)) return ReplaceTransform(type);
             Component c = AddComponentRaw(type);
-            if (c is Behaviour b && activeInHierarchy)
-            {
-                b.m_awake = true;
-                if (b is MonoBehaviour) Host.Send(b, "Awake");
-                b.UpdateEnabled();
-            }
+            if (c is Behaviour b && activeInHierarchy) b.Awaken();
             return c;
         }
 
@@ -108,14 +98,9 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (Component c in m_components) if (c is T t) return t; return default; }
-        public Component GetComponent(Type type) { foreach (Component c in m_components) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() { var l = new List<T>(); foreach (Component c in m_components) if (c is T t) l.Add(t); return l.ToArray(); }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
+        public T GetComponentInChildren<T>() { T[] all = GetComponentsInChildren<T>(); return all.Length > 0 ? all[0] : default; }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var tree = new List<GameObject>();
@@ -124,31 +109,21 @@ namespace UnityEngine
             foreach (GameObject g in tree) l.AddRange(g.GetComponents<T>());
             return l.ToArray();
         }
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        /// <summary>The first T on this object or its ancestors, active ones only.</summary>
+        public T GetComponentInParent<T>()
         {
-            T[] all = GetComponentsInParent<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
             for (Transform t = m_transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) l.AddRange(t.gameObject.GetComponents<T>());
-            return l.ToArray();
+                if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T c) return c;
+            return default;
         }
 
         // ---- messages ----
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        /// <summary>Calls the method of that name (any access) on every MonoBehaviour here, disabled ones too.</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        /// <summary>The engine's messages to an object (physics, OnAnimatorMove): calls the method of that name
+        /// (any access) on every MonoBehaviour here, disabled ones too; none need have it.</summary>
+        internal void SendMessage(string methodName, object value)
         {
-            bool received = false;
             foreach (Component c in m_components.ToArray())
-                if (c is MonoBehaviour && !c.m_destroyed) received |= Host.Send(c, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour && !c.m_destroyed) Host.Send(c, methodName, value);
         }
 
         // ---- destruction (called by Object.DestroyNow) ----
@@ -158,7 +133,7 @@ namespace UnityEngine
             CollectTree(tree, true);
             foreach (GameObject g in tree)
                 foreach (Component c in g.m_components.ToArray())
-                    if (c is Behaviour b && b.m_enableSent) { b.m_enableSent = false; if (b is MonoBehaviour) Host.Send(b, "OnDisable"); }
+                    if (c is Behaviour b) b.SendEnabled(false);
             foreach (GameObject g in tree)
                 foreach (Component c in g.m_components.ToArray())
                     if (c is MonoBehaviour b && b.m_awake) Host.Send(b, "OnDestroy");
@@ -173,11 +148,8 @@ namespace UnityEngine
 
         internal void DestroyComponent(Component c)
         {
-            if (c is Behaviour b)
-            {
-                if (b.m_enableSent) { b.m_enableSent = false; if (b is MonoBehaviour) Host.Send(b, "OnDisable"); }
-                if (b is MonoBehaviour && b.m_awake) Host.Send(b, "OnDestroy");
-            }
+            if (c is Behaviour b) b.SendEnabled(false);
+            if (c is MonoBehaviour mb && mb.m_awake) Host.Send(mb, "OnDestroy");
             c.m_destroyed = true;
             m_components.Remove(c);
         }
@@ -190,20 +162,14 @@ namespace UnityEngine
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject?.transform;
         public override string name { get => m_gameObject?.name; set => m_gameObject.name = value; }
-        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
+        public string tag => m_gameObject.tag;
         public bool CompareTag(string t) => m_gameObject.tag == t;
 
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_gameObject.GetComponentsInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessage(methodName, value, options);
+        public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -215,12 +181,19 @@ namespace UnityEngine
             get => m_enabled;
             set { if (m_enabled != value) { m_enabled = value; UpdateEnabled(); } }
         }
-        public bool isActiveAndEnabled => m_enableSent;
 
-        /// <summary>Sends OnEnable or OnDisable when the enabled-and-active state has changed.</summary>
-        internal void UpdateEnabled()
+        /// <summary>Awake the first time, then OnEnable if enabled.</summary>
+        internal void Awaken()
         {
-            bool on = m_enabled && m_awake && !m_destroyed && m_gameObject.activeInHierarchy;
+            if (!m_awake) { m_awake = true; if (this is MonoBehaviour) Host.Send(this, "Awake"); }
+            UpdateEnabled();
+        }
+
+        internal void UpdateEnabled() => SendEnabled(m_enabled && m_awake && !m_destroyed && m_gameObject.activeInHierarchy);
+
+        /// <summary>Sends OnEnable or OnDisable when the enabled-and-active state changes.</summary>
+        internal void SendEnabled(bool on)
+        {
             if (on == m_enableSent) return;
             m_enableSent = on;
             if (this is MonoBehaviour) Host.Send(this, on ? "OnEnable" : "OnDisable");
@@ -234,11 +207,6 @@ namespace UnityEngine
         internal bool m_started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Host.s_coroutines) if (c.m_owner == this && c.m_root == routine) c.m_done = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Host.s_coroutines) if (c.m_owner == this) c.m_done = true;
@@ -248,9 +216,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Host.s_invokes.Add(new Host.Invocation(this, methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => Host.s_invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Host.s_invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Host.s_invokes.Exists(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Host.s_invokes.Exists(i => i.owner == this && i.method == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop (there is no such class in Unity): the example and the tests call
-// Host.Frame/Run/Reset where Unity would run its scene. Also Coroutine and the yield instructions.
+// Host.Frame/Run/Reset where Unity would run its scene. Also Coroutine and WaitForSeconds.
 // Hooks: Frame calls Physics.Simulate(step) after each FixedUpdate step, AI.NavMeshAgent.HostUpdate(dt) after
-// Update, Animator.HostUpdate(dt) after coroutines/Invokes; Reset calls Physics/Animator/Analytics.HostReset().
+// Update, Animator.HostUpdate(dt) after coroutines/Invokes; Reset calls the stand-ins' HostReset().
 // GameObject.SendMessage reaches disabled behaviours; Object.FindObjectsOfType returns active, live objects.
 using System;
 using System.Collections;
@@ -34,7 +34,6 @@ namespace UnityEngine
         public static void Frame(float dt = 1f / 60f)
         {
             Time.BeginFrame(dt);
-            Input.BeginFrame();
             RunStarts();
             while (Time.s_fixedTime + Time.fixedDeltaTime <= Time.s_time + 1e-5)
             {
@@ -53,7 +52,6 @@ namespace UnityEngine
             CallAll("LateUpdate");
             foreach (var d in s_destroys.ToArray())
                 if (d.due <= Time.time) { s_destroys.Remove(d); Object.DestroyNow(d.obj); }
-            Input.EndFrame();
         }
 
         /// <summary>Runs ceil(seconds / dt) frames.</summary>
@@ -64,7 +62,7 @@ namespace UnityEngine
         }
 
         /// <summary>Forgets every object without sending messages, and clears Time, Input, in-memory PlayerPrefs,
-        /// the exceptions list and the physics, animator and analytics stand-ins; Random is reseeded with 0.</summary>
+        /// the exceptions list and the physics, analytics, touch-input and Facebook stand-ins; Random is reseeded with 0.</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_gameObjects)
@@ -82,7 +80,6 @@ namespace UnityEngine
             PlayerPrefs.HostReset();
             Random.InitState(0);
             Physics.HostReset();
-            Animator.HostReset();
             Analytics.Analytics.HostReset();
             CnControls.CnInputManager.HostReset();
             Facebook.Unity.FB.HostReset();
@@ -90,14 +87,13 @@ namespace UnityEngine
 
         // ---- messages ----
         static readonly Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
-        static readonly Type[] s_engineBases = { typeof(MonoBehaviour), typeof(Behaviour), typeof(Component), typeof(ScriptableObject), typeof(Object), typeof(object) };
 
         static MethodInfo[] Methods(Type type, string name)
         {
             if (s_methods.TryGetValue((type, name), out MethodInfo[] found)) return found;
             var list = new List<MethodInfo>();
-            for (Type t = type; t != null && Array.IndexOf(s_engineBases, t) < 0; t = t.BaseType)
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (Type t in Object.OwnTypes(type))
+                foreach (MethodInfo m in t.GetMethods(Object.k_declared))
                     if (m.Name == name && m.GetParameters().Length <= 1 && !list.Exists(o => o.GetBaseDefinition() == m.GetBaseDefinition()))
                         list.Add(m);
             return s_methods[(type, name)] = list.ToArray();
@@ -171,38 +167,21 @@ namespace UnityEngine
             foreach (Coroutine c in s_coroutines.ToArray())
             {
                 if (c.m_owner.m_destroyed) c.m_done = true;
-                if (!c.m_done && c.m_steppedFrame < Time.frameCount && c.m_resumeAt <= Time.time && (c.m_waitFor == null || c.m_waitFor.m_done))
-                    Step(c);
+                if (!c.m_done && c.m_steppedFrame < Time.frameCount && c.m_resumeAt <= Time.time) Step(c);
             }
             s_coroutines.RemoveAll(c => c.m_done);
         }
 
-        // Runs the coroutine to its next yield and records what it waits for.
+        // Runs the coroutine to its next yield: WaitForSeconds, or anything else (null) for the next frame.
         static void Step(Coroutine c)
         {
             c.m_steppedFrame = Time.frameCount;
-            c.m_waitFor = null;
-            while (!c.m_done)
+            try
             {
-                IEnumerator e = c.m_stack.Peek();
-                bool more;
-                try { more = e.MoveNext(); }
-                catch (Exception ex) { Report(ex); c.m_done = true; return; }
-                if (c.m_done) return; // stopped from inside
-                if (!more)
-                {
-                    c.m_stack.Pop();
-                    if (c.m_stack.Count == 0) c.m_done = true;
-                    continue;
-                }
-                switch (e.Current)
-                {
-                    case IEnumerator nested: c.m_stack.Push(nested); continue;
-                    case WaitForSeconds w: c.m_resumeAt = Time.time + w.m_seconds; return;
-                    case Coroutine other: c.m_waitFor = other; return;
-                    default: c.m_resumeAt = 0; return; // null, WaitForEndOfFrame: next frame
-                }
+                if (!c.m_routine.MoveNext()) c.m_done = true;
+                else c.m_resumeAt = c.m_routine.Current is WaitForSeconds w ? Time.time + w.m_seconds : 0;
             }
+            catch (Exception ex) { Report(ex); c.m_done = true; }
         }
 
         static void StepInvokes()
@@ -218,25 +197,19 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_root;
-        internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator m_routine;
         internal bool m_done;
         internal float m_resumeAt;
         internal int m_steppedFrame;
-        internal Coroutine m_waitFor;
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_owner = owner; m_root = routine; m_stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_owner = owner; m_routine = routine; }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_seconds;
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

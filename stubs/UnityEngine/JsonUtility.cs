@@ -2,7 +2,7 @@
 // [SerializeField] fields (inherited ones first), no properties, no [NonSerialized], static or readonly
 // fields; enums as numbers; nested [Serializable] classes and structs, arrays and List<T>. References to
 // UnityEngine.Object are written as {"instanceID":n}; when read, a ScriptableObject (or other non-component
-// Object) given as a JSON object is created inline, and an existing referenced object is filled in place.
+// Object) given as a JSON object is created inline (where Unity would point to an asset).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,26 +11,17 @@ using System.Reflection;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
-using UnityEngine.Serialization;
 
 namespace UnityEngine
 {
     public static class JsonUtility
     {
-        static readonly Type[] s_engineBases = { typeof(object), typeof(ValueType), typeof(Object), typeof(Component),
-            typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject) };
-
         static List<FieldInfo> Fields(Type type)
         {
             var list = new List<FieldInfo>();
-            for (Type t = type; t != null && Array.IndexOf(s_engineBases, t) < 0; t = t.BaseType)
-            {
-                var own = new List<FieldInfo>();
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
-                        own.Add(f);
-                list.InsertRange(0, own);
-            }
+            foreach (Type t in Object.OwnTypes(type))
+                list.InsertRange(0, Array.FindAll(t.GetFields(Object.k_declared), f => !f.IsDefined(typeof(NonSerializedAttribute))
+                    && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType)));
             return list;
         }
 
@@ -39,20 +30,18 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             Type e = Element(t);
             if (e != null) return Element(e) == null && Serializable(e);
-            return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+            return t.IsDefined(typeof(SerializableAttribute)) && !(t.Namespace ?? "").StartsWith("System");
         }
 
         static Type Element(Type t) =>
             t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
         // ---- writing ----
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             var ms = new MemoryStream();
-            var options = new JsonWriterOptions { Indented = prettyPrint, IndentSize = 4, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-            using (var w = new Utf8JsonWriter(ms, options)) WriteObject(w, obj, 0);
+            using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping })) WriteObject(w, obj, 0);
             return Encoding.UTF8.GetString(ms.ToArray());
         }
 
@@ -91,13 +80,12 @@ namespace UnityEngine
         }
 
         // ---- reading ----
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
-            object obj = Object.Create(type);
-            using (JsonDocument doc = JsonDocument.Parse(json)) Populate(doc.RootElement, obj);
-            return obj;
+            if (string.IsNullOrEmpty(json)) return default;
+            object obj = Object.Create(typeof(T));
+            FromJsonOverwrite(json, obj);
+            return (T)obj;
         }
 
         /// <summary>Sets the fields present in the JSON on an existing object; the others keep their values.</summary>
@@ -111,14 +99,8 @@ namespace UnityEngine
             if (e.ValueKind != JsonValueKind.Object) return;
             foreach (FieldInfo f in Fields(target.GetType()))
             {
-                if (!e.TryGetProperty(f.Name, out JsonElement v))
-                {
-                    bool found = false;
-                    foreach (FormerlySerializedAsAttribute a in f.GetCustomAttributes(typeof(FormerlySerializedAsAttribute), false))
-                        if (found = e.TryGetProperty(a.oldName, out v)) break;
-                    if (!found) continue;
-                }
-                if (TryRead(v, f.FieldType, f.GetValue(target), out object value)) f.SetValue(target, value);
+                if (e.TryGetProperty(f.Name, out JsonElement v) && TryRead(v, f.FieldType, f.GetValue(target), out object value))
+                    f.SetValue(target, value);
             }
         }
 
@@ -128,8 +110,6 @@ namespace UnityEngine
             switch (v.ValueKind)
             {
                 case JsonValueKind.String when t == typeof(string): result = v.GetString(); return true;
-                case JsonValueKind.Null when t == typeof(string): result = ""; return true;
-                case JsonValueKind.String when t.IsEnum: result = Enum.Parse(t, v.GetString(), true); return true;
                 case JsonValueKind.True when t == typeof(bool): result = true; return true;
                 case JsonValueKind.False when t == typeof(bool): result = false; return true;
                 case JsonValueKind.Number when t.IsEnum:
@@ -138,7 +118,6 @@ namespace UnityEngine
                     result = t == typeof(float) || t == typeof(double) ? Convert.ChangeType(v.GetDouble(), t)
                         : Convert.ChangeType(v.TryGetInt64(out long l) ? l : (long)v.GetDouble(), t);
                     return true;
-                case JsonValueKind.Null when typeof(Object).IsAssignableFrom(t): return true;
                 case JsonValueKind.Array when Element(t) is Type e:
                     var items = new List<object>();
                     foreach (JsonElement item in v.EnumerateArray())
@@ -157,7 +136,6 @@ namespace UnityEngine
                     }
                     return true;
                 case JsonValueKind.Object when typeof(Object).IsAssignableFrom(t):
-                    if (existing is Object o && o) { Populate(v, o); result = o; return true; }
                     if (t.IsAbstract || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) return false;
                     result = Object.Create(t);
                     Populate(v, result);

@@ -16,7 +16,6 @@ namespace UnityEngine
         readonly int m_instanceId = ++s_nextId;
         string m_name = "";
         internal bool m_destroyed;
-        internal bool m_dontDestroyOnLoad;
 
         public virtual string name { get => m_name; set => m_name = value; }
         public int GetInstanceID() => m_instanceId;
@@ -34,23 +33,14 @@ namespace UnityEngine
         public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 
         // ---- Instantiate ----
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Clone(original, parent, instantiateInWorldSpace, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Clone(original, null, false, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Clone(original, parent, false, (position, rotation));
-
-        static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? pose)
+        public static T Instantiate<T>(T original) where T : Object
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
-                Object copy = (Object)Create(original.GetType());
+                var copy = (T)Create(original.GetType());
                 map[original] = copy;
                 CopyFields(original, copy, map);
                 copy.name = original.name + "(Clone)";
@@ -61,12 +51,10 @@ namespace UnityEngine
             root.name = srcGo.name + "(Clone)";
             foreach (var (src, dst) in pairs)
                 CopyFields(src, dst, map);
-            Transform t = root.transform, st = srcGo.transform;
-            if (parent == null || worldStays) t.SetLocalRaw(st.position, st.rotation, st.lossyScale); // the original's world pose
-            if (parent != null) t.SetParentRaw(parent, worldStays);
-            if (pose.HasValue) { t.position = pose.Value.pos; t.rotation = pose.Value.rot; }
+            Transform st = srcGo.transform;
+            root.transform.SetLocalRaw(st.position, st.rotation, st.lossyScale); // a root at the original's world pose
             root.SetActive(srcGo.activeSelf); // root was built inactive: this sends Awake/OnEnable
-            return (Object)map[original];
+            return (T)map[original];
         }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
@@ -97,16 +85,24 @@ namespace UnityEngine
             t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 
-        static readonly Type[] s_coreTypes = { typeof(object), typeof(ValueType), typeof(Object), typeof(Component),
+        static readonly Type[] s_engineBases = { typeof(object), typeof(ValueType), typeof(Object), typeof(Component),
             typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(ScriptableObject) };
+        internal const BindingFlags k_declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        /// <summary>The type and its base classes down to the engine's own base classes, most derived first:
+        /// where the game's fields and messages are declared (read with k_declared).</summary>
+        internal static IEnumerable<Type> OwnTypes(Type type)
+        {
+            for (Type t = type; t != null && Array.IndexOf(s_engineBases, t) < 0; t = t.BaseType) yield return t;
+        }
 
         /// <summary>Copies the fields declared below the engine's own base classes (Unity's serialized state,
         /// private fields too). Fields of types Unity does not serialize keep the new object's own value.</summary>
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
-            for (Type t = src.GetType(); t != null && Array.IndexOf(s_coreTypes, t) < 0; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && TryCloneValue(f.GetValue(src), map, out object v))
+            foreach (Type t in OwnTypes(src.GetType()))
+                foreach (FieldInfo f in t.GetFields(k_declared))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && TryCloneValue(f.GetValue(src), map, out object v))
                         f.SetValue(dst, v);
         }
 
@@ -138,16 +134,16 @@ namespace UnityEngine
                 foreach (object o in (IList)v) nl.Add(TryCloneValue(o, map, out object e) ? e : o);
                 return true;
             }
-            if (v is UnityEventBase ev)
+            if (v is UnityEvent ev)
             {
-                var ne = (UnityEventBase)Create(t);
+                var ne = (UnityEvent)Create(t);
                 map[v] = result = ne;
-                foreach (Delegate d in ev.m_listeners)
+                foreach (UnityAction d in ev.m_listeners)
                     ne.m_listeners.Add(d.Target is Object o && map.TryGetValue(o, out object to) && !d.Method.IsStatic
-                        ? Delegate.CreateDelegate(d.GetType(), to, d.Method) : d);
+                        ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), to, d.Method) : d);
                 return true;
             }
-            if (t.IsSerializable && !(t.Namespace ?? "").StartsWith("System"))
+            if (t.IsDefined(typeof(SerializableAttribute)) && !(t.Namespace ?? "").StartsWith("System"))
             {
                 result = Create(t);
                 map[v] = result;
@@ -159,8 +155,7 @@ namespace UnityEngine
         }
 
         // ---- Destroy ----
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj, float t = 0f)
         {
             if (IsNull(obj)) return;
             Host.s_destroys.Add((obj, Time.time + t));
@@ -175,41 +170,21 @@ namespace UnityEngine
             else { Host.Send(obj, "OnDestroy", null); obj.m_destroyed = true; }
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
-        }
+        /// <summary>No scene is ever unloaded here, so every object already lasts.</summary>
+        public static void DontDestroyOnLoad(Object target) { }
 
         // ---- Find ----
         /// <summary>Components of type T on active GameObjects, in creation order.</summary>
-        public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
-        public static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var list = new List<Object>();
+            var list = new List<T>();
             foreach (GameObject go in Host.s_gameObjects.ToArray())
-            {
-                if (go.m_destroyed || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) list.Add(go);
-                foreach (Component c in go.m_components)
-                    if (type.IsInstanceOfType(c)) list.Add(c);
-            }
+                if (!go.m_destroyed && go.activeInHierarchy) list.AddRange(go.GetComponents<T>());
             return list.ToArray();
         }
+        public static T FindObjectOfType<T>() where T : Object { T[] all = FindObjectsOfType<T>(); return all.Length > 0 ? all[0] : null; }
     }
 
-    /// <summary>Stand-in for ScriptableObject: a plain object; `new` and CreateInstance both work.</summary>
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Host.Send(so, "Awake", null);
-            Host.Send(so, "OnEnable", null);
-            return so;
-        }
-    }
+    /// <summary>Stand-in for ScriptableObject: a plain object.</summary>
+    public class ScriptableObject : Object { }
 }

@@ -6,22 +6,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct Bounds
+    /// <summary>An axis-aligned box in world space (the stand-ins' own use: the game reads no bounds).</summary>
+    internal struct Bounds
     {
         public Vector3 center;
         public Vector3 extents;
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
 
         public bool Intersects(Bounds o)
         {
@@ -55,7 +49,7 @@ namespace UnityEngine
         internal abstract void LocalBox(out Vector3 center, out Vector3 size);
 
         /// <summary>World-space box around the local box's eight transformed corners.</summary>
-        public Bounds bounds
+        internal Bounds bounds
         {
             get
             {
@@ -82,24 +76,15 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
-        internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = Vector3.one * (radius * 2f); }
+        internal override void LocalBox(out Vector3 c, out Vector3 s) { c = Vector3.zero; s = Vector3.one * (radius * 2f); }
     }
 
+    /// <summary>Unity's default capsule (radius 0.5, height 2, upright): a 1 x 2 x 1 box.</summary>
     public class CapsuleCollider : Collider
     {
         public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        /// <summary>Axis of the capsule: 0 = x, 1 = y, 2 = z.</summary>
-        public int direction = 1;
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            float d = radius * 2f, l = Math.Max(height, d);
-            s = new Vector3(direction == 0 ? l : d, direction == 1 ? l : d, direction == 2 ? l : d);
-        }
+        internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = new Vector3(1f, 2f, 1f); }
     }
 
     public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
@@ -111,8 +96,6 @@ namespace UnityEngine
         public bool isKinematic;
         public RigidbodyConstraints constraints;
         Vector3 m_force;
-
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
         /// <summary>Applied over the next physics step (mass 1), as ForceMode.Force.</summary>
         public void AddForce(Vector3 force) { m_force += force; }
@@ -127,13 +110,10 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The game reads only the distance of a hit.</summary>
     public struct RaycastHit
     {
         public float distance;
-        public Vector3 point;
-        public Vector3 normal;
-        public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public struct ContactPoint
@@ -154,53 +134,48 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
         internal const float gravityY = -9.81f;
 
         /// <summary>Pairs overlapping after the last step, each with a < b by instance id.</summary>
         static HashSet<(Collider, Collider)> s_pairs = new HashSet<(Collider, Collider)>();
 
         /// <summary>Nearest enabled collider box (triggers too, as Unity by default) on a layer in the mask; boxes around the origin are not hit.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default(RaycastHit);
+            hitInfo = default;
             Vector3 d = direction.normalized;
             bool found = false;
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (RayBox(origin, d, c.bounds, out float t, out Vector3 n) && t <= maxDistance && (!found || t < hitInfo.distance))
+                if (RayBox(origin, d, c.bounds, out float t) && t <= maxDistance && (!found || t < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { distance = t, point = origin + d * t, normal = n, collider = c };
+                    hitInfo.distance = t;
                 }
             }
             return found;
         }
 
-        // Slab test; the entry face gives the normal. A ray starting inside the box does not hit it.
-        static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float tEnter, out Vector3 normal)
+        // Slab test. A ray starting inside the box does not hit it.
+        static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float tEnter)
         {
             float[] ro = { o.x, o.y, o.z }, rd = { d.x, d.y, d.z };
             Vector3 bmin = b.min, bmax = b.max;
             float[] mn = { bmin.x, bmin.y, bmin.z }, mx = { bmax.x, bmax.y, bmax.z };
             tEnter = float.NegativeInfinity;
             float tExit = float.PositiveInfinity;
-            int axis = 0;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(rd[i]) < 1e-8f)
                 {
-                    if (ro[i] < mn[i] || ro[i] > mx[i]) { normal = Vector3.zero; return false; }
+                    if (ro[i] < mn[i] || ro[i] > mx[i]) return false;
                     continue;
                 }
                 float t1 = (mn[i] - ro[i]) / rd[i], t2 = (mx[i] - ro[i]) / rd[i];
-                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                if (t1 > tEnter) { tEnter = t1; axis = i; }
-                tExit = Math.Min(tExit, t2);
+                tEnter = Math.Max(tEnter, Math.Min(t1, t2));
+                tExit = Math.Min(tExit, Math.Max(t1, t2));
             }
-            float sign = -Math.Sign(rd[axis]);
-            normal = new Vector3(axis == 0 ? sign : 0f, axis == 1 ? sign : 0f, axis == 2 ? sign : 0f);
             return tEnter >= 0f && tEnter <= tExit;
         }
 
@@ -259,9 +234,9 @@ namespace UnityEngine
         {
             GameObject go = receiver.gameObject;
             Rigidbody rb = receiver.attachedRigidbody;
-            go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage(message, arg);
             if (rb != null && rb.gameObject != go)
-                rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+                rb.gameObject.SendMessage(message, arg);
         }
 
         // Contact at the middle of the overlap box; the normal is the axis of least overlap,

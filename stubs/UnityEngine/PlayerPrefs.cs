@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: ints, floats and strings kept in a JSON file (FilePath, by default
+// Stand-in for UnityEngine.PlayerPrefs: ints and strings kept in a JSON file (FilePath, by default
 // PlayerPrefs.json in the app's folder), read on first use and written on Save and at process exit.
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -39,18 +38,14 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; }
-        public static void SetFloat(string key, float value) { DeleteKey(key); Data.floats[key] = value; }
         public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
 
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-        public static void DeleteKey(string key)
+        static void DeleteKey(string key)
         {
             Data.ints.Remove(key);
-            Data.floats.Remove(key);
             Data.strings.Remove(key);
             s_dirty = true;
         }

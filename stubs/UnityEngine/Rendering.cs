@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Color GetColor(string name) { return m_colors.TryGetValue(name, out Color c) ? c : default(Color); }
         public void SetColor(string name, Color value) { m_colors[name] = value; }
     }
@@ -33,15 +32,11 @@ namespace UnityEngine
         bool m_playing;
         bool m_emissionEnabled = true;
 
-        /// <summary>Host: particles emitted by Emit since the last Clear (they have no lifetime here).</summary>
-        public int particleCount { get; private set; }
-
         public bool isPlaying { get { return m_playing; } }
 
         public void Play(bool withChildren = true) { foreach (var ps in Systems(withChildren)) ps.m_playing = true; }
         public void Stop(bool withChildren = true) { foreach (var ps in Systems(withChildren)) ps.m_playing = false; }
-        public void Clear(bool withChildren = true) { foreach (var ps in Systems(withChildren)) ps.particleCount = 0; }
-        public void Emit(int count) { particleCount += count; }
+        public void Emit(int count) { }
 
         ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
 

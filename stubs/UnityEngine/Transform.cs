@@ -1,13 +1,10 @@
 // Stand-in for UnityEngine.Transform: hierarchy, local and world position/rotation/scale,
-// directions, Rotate, LookAt, Transform*/InverseTransform*, siblings and Find.
-using System.Collections;
+// directions, Rotate, LookAt, Transform*/InverseTransform*, siblings.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
-
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Vector3 m_localPosition;
         Quaternion m_localRotation = Quaternion.identity;
@@ -15,13 +12,8 @@ namespace UnityEngine
         Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
 
-        protected internal Transform() { }
-
         // ---- hierarchy ----
-        public Transform parent { get => m_parent; set => SetParent(value, true); }
-        public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays) =>
-            gameObject.ChangeActivity(() => SetParentRaw(p, worldPositionStays));
+        public Transform parent { get => m_parent; set => gameObject.ChangeActivity(() => SetParentRaw(value, true)); }
 
         internal void SetParentRaw(Transform p, bool worldPositionStays)
         {
@@ -51,10 +43,8 @@ namespace UnityEngine
             foreach (Transform c in m_children) c.m_parent = this;
         }
 
-        public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
-        public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
         /// <summary>Index among the parent's children; a root object answers 0 (roots are not ordered here).</summary>
         public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
@@ -66,26 +56,11 @@ namespace UnityEngine
             s.Insert(Mathf.Clamp(index, 0, s.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        /// <summary>A child by name, or by a path of names such as "Arm/Hand".</summary>
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.m_children) if (c.name == part) { next = c; break; }
-                if ((t = next) == null) return null;
-            }
-            return t;
-        }
 
         // ---- local and world pose ----
         public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
         public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value.normalized; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-        public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -100,9 +75,9 @@ namespace UnityEngine
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -114,39 +89,21 @@ namespace UnityEngine
             Vector3 v = m_parent == null ? p : m_parent.InverseTransformPoint(p);
             return Divide(Quaternion.Inverse(m_localRotation) * (v - m_localPosition), m_localScale);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public Vector3 TransformVector(Vector3 v)
         {
             Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
             return m_parent == null ? r : m_parent.TransformVector(r);
         }
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 r = m_parent == null ? v : m_parent.InverseTransformVector(v);
-            return Divide(Quaternion.Inverse(m_localRotation) * r, m_localScale);
-        }
 
         static Vector3 Divide(Vector3 v, Vector3 s) =>
             new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 
         // ---- movement ----
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = m_localRotation * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = m_localRotation * q;
-            else rotation = q * rotation;
-        }
+        /// <summary>Turns about the transform's own axes.</summary>
+        public void Rotate(Vector3 eulers) => localRotation = m_localRotation * Quaternion.Euler(eulers);
+        public void Rotate(Vector3 axis, float angle) => localRotation = m_localRotation * Quaternion.AngleAxis(angle, axis);
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {

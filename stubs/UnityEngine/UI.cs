@@ -23,15 +23,13 @@ namespace UnityEngine.UI
         public Color color = Color.white;
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = string.Empty;
         public Font font;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
     }
@@ -45,41 +43,32 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public UnityEvent onClick = new UnityEvent();
     }
 
     public class Slider : Selectable
     {
-        public float minValue;
-        public float maxValue = 1f;
         float m_value;
-        /// <summary>Clamped to [minValue, maxValue].</summary>
-        public float value { get { return m_value; } set { m_value = System.Math.Clamp(value, minValue, maxValue); } }
+        /// <summary>Clamped to [0, 1], the default range.</summary>
+        public float value { get { return m_value; } set { m_value = System.Math.Clamp(value, 0f, 1f); } }
     }
 
     public class Scrollbar : Selectable
     {
-        float m_value;
-        /// <summary>Clamped to [0, 1].</summary>
-        public float value { get { return m_value; } set { m_value = System.Math.Clamp(value, 0f, 1f); } }
+        public float value;
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData { }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
-        public Vector2 position;
         public Vector2 delta;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 }
