@@ -227,6 +227,20 @@ public class Abhimanyu : StateMachine
     [HideInInspector] public int m_arrowsHitCount;
     [HideInInspector] public int m_meleeHitCount;
 
+    //Combo
+    int m_combo;
+    /// <summary>
+    /// Each hit the hero's weapons land on a living enemy raises the combo by one, shows it and
+    /// keeps the mission level's best.
+    /// </summary>
+    public void IncreaseCombo()
+    {
+        m_combo++;
+        if(HudCounter.Instance != null)
+            HudCounter.Instance.Increase(m_combo);
+        GameData.Instance.SetMaxComboAchieved(GameData.Instance.missionsData.currentMissionData.levelNo, m_combo);
+    }
+
     /// <summary>
     /// Up to x is low, up to y is medium, and above that is high. With 5 and 10, a hit of 7 is
     /// medium.
@@ -283,6 +297,11 @@ public class Abhimanyu : StateMachine
             m_animator.SetInteger("HurtID", hurtID);
         }
 
+        // A hit taken ends the combo.
+        m_combo = 0;
+        if(HudCounter.Instance != null)
+            HudCounter.Instance.Decrease(0);
+
         if(HudGame.Instance != null)
             HudGame.Instance.AbhimanyuTookDamage();
     }
@@ -332,11 +351,11 @@ public class Abhimanyu : StateMachine
         m_onGround = true;
 
         // The bow values must be written before m_arrows.Start, which fills to m_maxValue and
-        // derives effectedRegen from m_regen. Start keeps m_regenDelay, so the first refill waits
-        // the bow delay.
+        // derives effectedRegen from m_regen. The bow delay is the delay Consume restarts, so each
+        // shot's refill waits the bow delay.
         BowProgress bowProgress = GameData.Instance.inventorySystem.currentBowProgress;
         m_arrows.m_maxValue = bowProgress.maxValue;
-        m_arrows.m_regenDelay = bowProgress.delay;
+        m_arrows.m_regenDelayOnConsume = bowProgress.delay;
         m_arrows.cost = bowProgress.arrowCost;
         m_arrows.m_regen = bowProgress.rechargeRate;
 

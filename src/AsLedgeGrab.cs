@@ -36,7 +36,7 @@ public class AsLedgeGrab : AsState
 
         m_inputTimer = m_diableInputFor;
         // The body is kinematic and unconstrained while hanging. AsLedgeGetUp.OnExit restores
-        // both.
+        // both, and so does a ledge jump.
         m_rigidbody.isKinematic = true;
         m_rigidbody.constraints = RigidbodyConstraints.None;
 
@@ -85,6 +85,8 @@ public class AsLedgeGrab : AsState
 
             if(CnInputManager.GetButtonDown("Jump") || Input.GetKeyDown(KeyCode.Space))
             {
+                m_rigidbody.constraints = RigidbodyConstraints.FreezeRotation;
+                m_rigidbody.isKinematic = false;
                 m_stateMachine.RequestState("LedgeJump");
             }
         }

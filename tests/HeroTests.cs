@@ -236,6 +236,21 @@ public class HeroTests
         Assert.False(dash.canUse);
     }
 
+    // The equipped Long Bow's 1.5 s delay holds back the refill after each shot.
+    [Fact]
+    public void Resource_ArrowsRefillAfterTheBowDelay()
+    {
+        Host.Reset();
+        GameScene.StartGame().inventorySystem.Equip(EquipmentType.Bow, 1);
+        Abhimanyu.UseableResource arrows = HeroScene.BuildHero(Vector3.zero).m_arrows;
+        Host.Run(0.1f);
+        arrows.Consume();
+        Host.Run(1.4f);
+        Assert.Equal(arrows.m_maxValue - arrows.cost, arrows.m_currentValue, 3);
+        Host.Run(0.2f);
+        Assert.True(arrows.m_currentValue > arrows.m_maxValue - arrows.cost);
+    }
+
     // Job 5: the dash runs along the facing and charges its pool; the dash-jump lands; a ledge met
     // high above the ground is grabbed, and stick forward climbs it.
     [Fact]
@@ -281,6 +296,24 @@ public class HeroTests
         Assert.Equal("Locomotion", State(hero));
     }
 
+    // Jump while hanging gives the body back to physics: gravity moves him again.
+    [Fact]
+    public void Moves_LedgeJumpFreesTheBody()
+    {
+        Abhimanyu hero = Hero();
+        hero.transform.position = new Vector3(0, 10, 0);
+        Host.Frame();
+        Ledge(new Vector3(0, 11, 0.5f));
+        Host.Run(0.4f);
+        Press("Jump");
+        Assert.Equal("LedgeJump", State(hero));
+        Assert.Equal(RigidbodyConstraints.FreezeRotation, hero.m_rigidbody.constraints);
+        hero.m_rigidbody.useGravity = true;
+        float y = hero.transform.position.y;
+        Host.Run(0.2f);
+        Assert.True(hero.transform.position.y < y - 0.1f);
+    }
+
     // A ledge trigger: its two children are the edge's ends, the first one's child sets the facing.
     static void Ledge(Vector3 at)
     {
@@ -299,10 +332,15 @@ public class HeroTests
     }
 
     // Job 6: a sword swing and an arrow damage an enemy of the wave; the kill is counted as ranged.
+    // Job 14: the two hits make a combo of 2, kept as the level's best; a hit taken ends it.
     [Fact]
     public void Hits_SwordAndArrowKillAnEnemy()
     {
         Abhimanyu hero = Hero(true);
+        HudCounter counter = new GameObject("Combo").AddComponent<HudCounter>();
+        counter.m_animator = counter.gameObject.AddComponent<Animator>();
+        counter.m_text = counter.gameObject.AddComponent<UnityEngine.UI.Text>();
+        counter.m_effectsTriggerValue = new int[0];
         PoolsManager.m_instance.GetPool(MissionScene.EnemyPool).m_prefab.GetComponent<Enemy>().m_maxHealth = 30;
         Enemy enemy = MissionScene.Point(null, new Vector3(0, 0, 10), SpawnPoint.HittableType.AnyWeapon).Spawn();
         SpawnManager.Instance.RegisterEnemyEx(enemy);
@@ -322,6 +360,10 @@ public class HeroTests
         Assert.True(enemy.IsDead());
         Assert.Equal(killsBefore + 1, GameData.Instance.GetEnemyKilledByRanged(level));
         Assert.Null(SpawnManager.Instance.GetClosestEnemy(SpawnPoint.HittableType.AnyWeapon, hero.transform));
+        Assert.Equal("x2", counter.m_text.text);
+        Assert.Equal(2, GameData.Instance.GetMaxComboAchieved(level));
+        hero.TakeDamage(1, 0, WeaponType.Melee);
+        Assert.Equal("x0", counter.m_text.text);
         Assert.Empty(Host.Exceptions);
     }
 }
