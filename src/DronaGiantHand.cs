@@ -35,7 +35,7 @@ public class DronaGiantHand : MonoBehaviour
     Transform m_abhimanyu;
 
     /// <summary>
-    /// Not driven by Update; a caller must tick it each frame. The first hit comes
+    /// Ticked by Update each frame between AboutToAttack and Idle. The first hit comes
     /// m_hitAfterAbhimanyuEnterTrigger after AboutToAttack, and later hits come every 10 * 0.3 = 3
     /// s with the defaults.
     /// </summary>
@@ -171,6 +171,11 @@ public class DronaGiantHand : MonoBehaviour
         // At 60 fps with speed 3, each frame covers about 5% of the remaining angle.
         desiredQ = Quaternion.Lerp(m_transform.rotation, desiredQ, Time.deltaTime*m_lookAtSpeed);
         m_transform.rotation = desiredQ;
+
+        if (m_animator.GetBool("AboutToHit"))
+        {
+            UpdateTimer();
+        }
     }
 
     public void HandHitGround()

@@ -69,6 +69,7 @@ public class ESDronaLaser : LSAttack
     public override void OnExit()
     {
         base.OnExit();
+        m_laserMover.gameObject.SetActive(false);
         for (int i=0; i < m_laserEffects.Length; i++)
         {
             ParticleSystem.EmissionModule em = m_laserEffects[i].emission;

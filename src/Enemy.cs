@@ -5,8 +5,9 @@ using System.Collections.Generic;
 /// <summary>
 /// An enemy: a state machine with health and armour. Each frame it engages the nearer of Abhimanyu
 /// and a living Hodor when EnemyRegistry has room, and checks its EnemyActionCondition. The
-/// animator's attack events are handed on to the current EnemyState and the weapons. On death it
-/// leaves its wave, counts the kill and goes back to its pool m_despawnAfter seconds later.
+/// animator's attack events are handed on to the current EnemyState and the weapons. A hit's damage
+/// is added to GameData's totals. On death its hit collider goes off; it leaves its wave, counts the
+/// kill and goes back to its pool m_despawnAfter seconds later.
 /// </summary>
 public class Enemy : StateMachine {
 	public string m_defaultState = "Idle";
@@ -116,13 +117,16 @@ public class Enemy : StateMachine {
 	}
 
 	/// <summary>
-	/// Full health and armour, the health bar shown and the default state requested. An empty
-	/// default state (a totem) leaves the machine without a state.
+	/// Full health and armour, the hit collider on, the health bar shown and the default state
+	/// requested. An empty default state (a totem) leaves the machine without a state.
 	/// </summary>
 	private void Revive(){
 		m_health = m_maxHealth;
 		m_armour = m_maxArmour;
 		isElementalDamage = false;
+		if(m_hitCollider != null){
+			m_hitCollider.enabled = true;
+		}
 		if(m_healthHUD != null){
 			m_healthHUD.enemy = this;
 			m_healthHUD.SetEnemyLvl(currentEnemyLvl);
@@ -221,6 +225,7 @@ public class Enemy : StateMachine {
 			return;
 		}
 		float damage = weapon.damage;
+		GameData.Instance.AddTotalDamage(GameData.Instance.missionsData.currentMissionData.levelNo, Mathf.RoundToInt(damage));
 		if(isArmour && m_armour > 0){
 			float soaked = Mathf.Min(m_armour, damage);
 			m_armour -= soaked;
@@ -255,6 +260,10 @@ public class Enemy : StateMachine {
 
 	private void Die(AbhimanyuWeaponBase weapon){
 		SetEngagement(Engagement.None);
+		// Off until revived, so the hero's arrows and blade pass the dead.
+		if(m_hitCollider != null){
+			m_hitCollider.enabled = false;
+		}
 		if(m_healthHUD != null){
 			m_healthHUD.Show(false);
 		}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base for attack states. It adds attackWeight to EnemyRegistry on enter and removes it on exit,
-/// counted against the player or Hodor.
+/// counted against the player or Hodor. The attack clip's end requests m_onExitState.
 /// </summary>
 public class LSAttack : EnemyState
 {
@@ -36,5 +36,10 @@ public class LSAttack : EnemyState
     {
         EnemyRegistry.Instance.EndAttack(attackWeight, isAttackingOnplayer);
         base.OnExit();
+    }
+
+    public override void EndAttack()
+    {
+        m_Enemy.RequestState(m_onExitState);
     }
 }

@@ -10,4 +10,13 @@ using UnityEngine.Events;
 public class PayLoadCheckPoint : MonoBehaviour
 {
     public UnityEvent m_eventsOnReachCheckPoint;
+
+    /// <summary>
+    /// Hands the escorted payload (Hodor's) on to this checkpoint, for scene events: the mission's
+    /// start, a sub-wave's end.
+    /// </summary>
+    public void MovePayLoadHere()
+    {
+        Hodor.Instance.GetComponent<Payload>().MoveTo(this);
+    }
 }

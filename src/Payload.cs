@@ -64,8 +64,9 @@ public class Payload : StateMachine
     protected override void Start()
 	{
 		base.Start();
-		// An empty default state leaves the machine without a state until one is requested.
-		if (m_defaultState != string.Empty)
+		// An empty default state leaves the machine without a state until one is requested. A state
+		// requested before Start (a MoveTo from the mission's start) is kept.
+		if (m_defaultState != string.Empty && m_requestedState == null)
 		{
 			RequestState(m_defaultState);
 		}

@@ -40,7 +40,10 @@ public class SpawnPoint : MonoBehaviour
     public void SpawnAndAdd()
     {
         Enemy enemy = Spawn();
-        SpawnManager.Instance.RegisterEnemyEx(enemy);
+        if (enemy != null)
+        {
+            SpawnManager.Instance.RegisterEnemyEx(enemy);
+        }
     }
 
     /// <summary>

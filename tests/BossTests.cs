@@ -110,6 +110,7 @@ public class BossTests
         Host.Run(1.1f);
         Assert.Equal("Idle", drona.m_currentState.StateName);
         Assert.False(beam.emission.enabled);
+        Assert.False(mover.gameObject.activeSelf);
         Assert.Equal(0, EnemyRegistry.Instance.curAttackWeightOnPlayer);
         Assert.Empty(Host.Exceptions);
     }
@@ -260,7 +261,6 @@ public class BossTests
         for (int i = 0; i < 66; i++)
         {
             Host.Frame();
-            hand.UpdateTimer();
             if (i == 54) Assert.False(hand.m_animator.IsTriggerSet(strike));
         }
         foreach (string other in new[] { "HitVeryClose", "HitClose", "HitFar" })

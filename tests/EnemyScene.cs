@@ -1,22 +1,5 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-
-/// <summary>
-/// Stands for a situation's inspector call with a string argument (Enemy.RequestState("...")),
-/// which the UnityEvent stand-in cannot carry. Counts its firings.
-/// </summary>
-public class SituationCall : MonoBehaviour
-{
-    public string m_state;
-    public int m_fired;
-
-    public void Fire()
-    {
-        m_fired++;
-        if (m_state != null) GetComponent<Enemy>().RequestState(m_state);
-    }
-}
 
 /// <summary>
 /// An enemy scene: MissionScene's mission scene with the hero moved to the origin; Wave adds one
@@ -90,16 +73,6 @@ public static class EnemyScene
         S state = Child(enemy.gameObject, name, Vector3.zero).AddComponent<S>();
         state.m_name = name;
         return state;
-    }
-
-    public static void Situation(Enemy prefab, string state, float gap, params Condition[] conditions)
-    {
-        SituationCall call = prefab.gameObject.AddComponent<SituationCall>();
-        call.m_state = state;
-        Situation situation = new Situation { m_gap = new Vector2(gap, gap), m_conditions = conditions, m_actions = new UnityEvent() };
-        situation.m_actions.AddListener(call.Fire);
-        EnemyActionCondition ai = prefab.GetComponent<EnemyActionCondition>();
-        ai.m_situations = ai.m_situations.Append(situation).ToArray();
     }
 
     public static void Weapon<W>(Enemy prefab) where W : EnemyWeapon

@@ -16,12 +16,15 @@ public class EnemyTests
     }
 
     [Fact]
-    public void WaveEnemyEngagesStrikesOnceAndItsDeathFreesTheWave()
+    public void WaveEnemyWalksInStrikesTwiceAndItsDeathFreesTheWave()
     {
         Abhimanyu hero = EnemyScene.Start();
         Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
         prefab.currentEnemyLvl = 5;
-        EnemyScene.Situation(prefab, "Attack", 5f, Cond(Condition.Type.Distance, 0f, 3f));
+        EnemyScene.State<LSFollow>(prefab, "Follow");
+        MissionScene.Situation(prefab, "Attack", 2f, Cond(Condition.Type.Distance, 0f, 2f));
+        MissionScene.Situation(prefab, "Follow", 1f, Cond(Condition.Type.Distance, 2f, 100f));
+        prefab.GetComponent<Animator>().AddBehaviour(new EnemyAttackAnimation { m_attackStart = 0.3f, m_attackEnd = 0.6f });
         EnemyScene.Weapon<EnemyMeleeWeapon>(prefab);
         GameObject hud = EnemyScene.Child(prefab.gameObject, "HUD", new Vector3(0f, 2.5f, 0f));
         prefab.m_healthHUD = hud.AddComponent<EnemyHealthHUD>();
@@ -29,24 +32,30 @@ public class EnemyTests
             typeof(EnemyHealthHUD).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(prefab.m_healthHUD, EnemyScene.Child(hud, field, Vector3.zero).AddComponent<Slider>());
         typeof(EnemyHealthHUD).GetField("enemyLvl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(prefab.m_healthHUD, hud.AddComponent<Text>());
         string pool = EnemyScene.Pool(prefab);
-        SpawnSubWave wave = EnemyScene.Wave(1, EnemyScene.Point(pool, new Vector3(0f, 0f, 2f)));
+        SpawnSubWave wave = EnemyScene.Wave(1, EnemyScene.Point(pool, new Vector3(0f, 0f, 10f)));
         GameData data = GameData.Instance;
         int kills = data.GetTotalEnemyUnitsKilled(0), byMelee = data.GetEnemyKilledByMelee(0);
         EnemyRegistry registry = EnemyRegistry.Instance;
 
         Host.Run(0.2f);
         Enemy enemy = Assert.Single(wave.m_enemySpawned);
-        Assert.Equal("Attack", enemy.m_currentState.StateName);
+        Assert.Equal("Follow", enemy.m_currentState.StateName);
         Assert.Equal(1, registry.curEngWeightOnPlayer);
-        Assert.Equal(2, registry.curAttackWeightOnPlayer);
         Assert.True(enemy.m_healthHUD.gameObject.activeSelf);
         Assert.Equal("5", enemy.m_healthHUD.GetComponent<Text>().text);
 
-        // Level 5 counts as 2 whole steps of 2: the damage 10 scales by 1.4; the hero stays in reach but is hit once.
-        EnemyScene.Swing(enemy, 0.3f, 0.6f);
-        Host.Run(1f);
-        Assert.Equal(1, hero.m_meleeHitCount);
-        Assert.Equal(14f, EnemyScene.Hurt(hero), 3);
+        // The animator swings at each entry of the attack state. The soldier stops 1.5 to 2 m off (the
+        // scene's follow config), strikes, leaves the attack and strikes again 2 s later; level 5 counts
+        // as 2 whole steps of 2: the damage 10 scales by 1.4.
+        for (int i = 0; i < 380; i++)
+        {
+            string was = enemy.m_currentState.StateName;
+            Host.Frame();
+            if (was != "Attack" && enemy.m_currentState.StateName == "Attack") enemy.m_animator.EnterState("Swing");
+        }
+        Assert.Equal(2, hero.m_meleeHitCount);
+        Assert.Equal(28f, EnemyScene.Hurt(hero), 3);
+        Assert.Equal(0, registry.curAttackWeightOnPlayer);
 
         enemy.TakeDamage(EnemyScene.Sword(150f), enemy.m_transform.position, Vector3.forward);
         Assert.True(enemy.IsDead());
@@ -70,9 +79,9 @@ public class EnemyTests
         zone.AddComponent<BoxCollider>().isTrigger = true;
         ConditionTrigger trigger = zone.AddComponent<ConditionTrigger>();
         Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
-        EnemyScene.Situation(prefab, null, 0f, new Condition { m_type = Condition.Type.Trigger, m_conditionTrigger = trigger });
-        EnemyScene.Situation(prefab, null, 0f, Cond(Condition.Type.Health, 0f, 0.5f));
-        EnemyScene.Situation(prefab, null, 1f, new Condition { m_type = Condition.Type.Count, m_count = 2 });
+        MissionScene.Situation(prefab, null, 0f, new Condition { m_type = Condition.Type.Trigger, m_conditionTrigger = trigger });
+        MissionScene.Situation(prefab, null, 0f, Cond(Condition.Type.Health, 0f, 0.5f));
+        MissionScene.Situation(prefab, null, 1f, new Condition { m_type = Condition.Type.Count, m_count = 2 });
         SpawnSubWave wave = EnemyScene.Wave(1, EnemyScene.Point(EnemyScene.Pool(prefab), new Vector3(0f, 0f, 5f)));
 
         // At full health with the hero outside the zone, only the counted one fires: twice, 1 s apart.
@@ -106,7 +115,7 @@ public class EnemyTests
         EnemyRegistry registry = EnemyRegistry.Instance;
         registry.maxEngWeightOnPlayer = 1;
         Enemy prefab = EnemyScene.Prefab<Enemy>("Soldier");
-        EnemyScene.Situation(prefab, null, 0f);
+        MissionScene.Situation(prefab, null, 0f);
         string pool = EnemyScene.Pool(prefab);
         SpawnSubWave wave = EnemyScene.Wave(2, EnemyScene.Point(pool, new Vector3(2f, 0f, 5f)), EnemyScene.Point(pool, new Vector3(-2f, 0f, 5f)));
 
@@ -254,6 +263,29 @@ public class EnemyTests
         enemy.TakeDamage(weapon, Vector3.zero, Vector3.forward);
         Assert.Equal(health, enemy.m_health);
         Assert.Equal(armour, enemy.m_armourRatio);
+        Assert.Equal(health < 100f ? 50 : 0, GameData.Instance.GetTotalDamage(0));
+    }
+
+    [Fact]
+    public void ArrowPassesADeadEnemyToTheLivingOneBehindAndTheRevivedIsHittableAgain()
+    {
+        EnemyScene.Start();
+        string pool = EnemyScene.Pool(EnemyScene.Prefab<Enemy>("Soldier"));
+        SpawnPoint near = EnemyScene.Point(pool, new Vector3(0f, 0f, 5f));
+        SpawnSubWave wave = EnemyScene.Wave(2, near, EnemyScene.Point(pool, new Vector3(0f, 0f, 10f)));
+        Host.Run(1.1f);
+        Enemy dead = wave.m_enemySpawned[0], behind = wave.m_enemySpawned[1];
+        dead.ForceKill();
+
+        Arrow arrow = PoolsManager.m_instance.GetPool(HeroScene.ArrowPool).SpawnItem().GetComponent<Arrow>();
+        arrow.transform.position = Vector3.up;
+        arrow.Reset();
+        arrow.Shoot(behind.m_hitCollider.transform, false);
+        Host.Run(0.5f);
+        Assert.True(behind.m_healthRatio < 1f);
+        Host.Run(3f);
+        Assert.Same(dead, near.Spawn());
+        Assert.True(dead.m_hitCollider.enabled);
     }
 
     [Fact]

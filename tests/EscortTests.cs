@@ -53,9 +53,9 @@ public class EscortTests
         return Hodor.Instance.GetComponent<Payload>();
     }
 
-    // Job 10: the payload walks to a checkpoint; reaching it starts a sub-wave there, and once its
-    // enemy is dead the sub-wave's end (which also ends the mission) hands the payload on to the
-    // next checkpoint.
+    // Job 10: the mission's start has the first checkpoint call the payload to it; reaching it starts
+    // a sub-wave there, and once its enemy is dead the sub-wave's end (which also ends the mission)
+    // has the next checkpoint call it on.
     [Fact]
     public void Payload_ReachesCheckPoint_WaitsForItsWave_MovesOnToTheNext()
     {
@@ -68,11 +68,11 @@ public class EscortTests
         PayLoadCheckPoint last = CheckPoint(new Vector3(2, 0, 10));
         first.m_eventsOnReachCheckPoint.AddListener(wave.Spawn);
         last.m_eventsOnReachCheckPoint.AddListener(() => log.Add("last reached"));
+        mission.OnMissionStart.AddListener(first.MovePayLoadHere);
+        wave.onWaveEnd.AddListener(last.MovePayLoadHere);
         Payload payload = Started(manager);
         Assert.Equal(new Vector3(2, 0, 0), payload.transform.position);
-        wave.onWaveEnd.AddListener(() => payload.MoveTo(last));
 
-        payload.MoveTo(first);
         Host.Run(7f);
         Assert.Equal(first.transform.position, payload.transform.position);
         Assert.Equal("Idle", payload.m_currentState.StateName);

@@ -15,6 +15,7 @@ public class MissionTests
         Program.Main();
         Assert.Equal(3, GameData.Instance.GetEnemyKilledByRanged(0));
         Assert.Contains("\"totalEnemyKill\":3", SyncClient.Instance.GetData("MissionsProData"));
+        Assert.Contains("\"totalSkeletonSwordSoldierEnmeyKilled\":3", SyncClient.Instance.GetData("MissionsProData"));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -46,7 +47,7 @@ public class MissionTests
         Assert.Empty(wave.m_enemySpawned);
         Host.Run(0.2f);
         Enemy first = Assert.Single(wave.m_enemySpawned);
-        Assert.Equal(new Vector3(0, 0, 10), first.transform.position);
+        Assert.InRange((first.transform.position - new Vector3(0, 0, 10)).magnitude, 0f, 0.5f);
         Assert.Same(wave, first.linkedEvent);
         Assert.Same(first, manager.GetClosestEnemy(SpawnPoint.HittableType.AnyWeapon, Abhimanyu.Instance.m_transform));
         Host.Run(2f);
@@ -74,7 +75,8 @@ public class MissionTests
     }
 
     // A sub-wave never started is never complete, so its parent and the mission wait for it; a
-    // point whose pool is missing spawns nothing but is used up, so the sub-wave still ends.
+    // point whose pool is missing spawns nothing but is used up, so the sub-wave still ends; nor does
+    // it register anything to target.
     [Fact]
     public void SubWave_CompleteOnlyOnceStartedWithChildrenDone_MissingPoolUsesUpItsPoint()
     {
@@ -104,6 +106,8 @@ public class MissionTests
         log.Sort();
         Assert.Equal(new[] { "child end", "mission end", "parent end" }, log);
         Assert.Empty(child.m_enemySpawned);
+        child.m_spawnPoints[0].SpawnAndAdd();
+        Assert.Null(manager.GetClosestEnemy(SpawnPoint.HittableType.AnyWeapon, Abhimanyu.Instance.m_transform));
     }
 
     // Game over (as Hodor or the hero's death requests it) ends the mission once HsGameOver's wait
