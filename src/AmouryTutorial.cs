@@ -46,7 +46,7 @@ public class AmouryTutorial : MarketplaceTutorial
             for (int i = 0; i < buttonsToClick.Count; i++)
             {
                 int closureIndex = i;
-                // Drops every listener on the button, not only the ones added here.
+                // Drops every listener code added to the button, not only the ones added here.
                 buttonsToClick[closureIndex].onClick.RemoveAllListeners();
             }
         }

@@ -47,7 +47,7 @@ public class FtueTutorial : Tutorial
             for (int i = 0; i < buttonsToClick.Count; i++)
             {
                 int closureIndex = i;
-                // Also clears any other listeners on these buttons.
+                // Also clears the listeners other code added to these buttons.
                 buttonsToClick[closureIndex].onClick.RemoveAllListeners();
             }
         }

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Runs the first-play steps (Tutorial) one at a time by order, from 0. Each step has one uiPanel.
+/// Runs the first-play steps (Tutorial) one at a time by order, from 0, until they are completed
+/// once: the completion is saved like the armoury tutorial's. Each step has one uiPanel.
 /// </summary>
 public class TutorialManager : MonoBehaviour
 {
@@ -40,8 +41,12 @@ public class TutorialManager : MonoBehaviour
 
     void Start()
     {
-        // Every step registered in its Awake, so step 0 can be picked here.
-        SetNextTutorial(0);
+        // Every step registered in its Awake, so step 0 can be picked here. A saved 1 means an
+        // earlier launch completed the steps.
+        if (PlayerPrefs.GetInt("IsPlayFtueCompleted") == 1)
+            GameData.Instance.isPlayFtueCompleted = true;
+        if (!GameData.Instance.isPlayFtueCompleted)
+            SetNextTutorial(0);
     }
 
     // Update is called once per frame
@@ -67,7 +72,8 @@ public class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A missing order ends the sequence: nothing is current any more, so nothing is polled.
+    /// A missing order ends the sequence: nothing is current any more, so nothing is polled, and the
+    /// steps are kept as completed.
     /// </summary>
     void SetNextTutorial(int currentOrder)
     {
@@ -76,6 +82,8 @@ public class TutorialManager : MonoBehaviour
         if (currentTutorial == false)
         {
             Debug.Log("All tutorials completed");
+            GameData.Instance.isPlayFtueCompleted = true;
+            PlayerPrefs.SetInt("IsPlayFtueCompleted", 1);
             return;
         }
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Reflection;
+using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -71,8 +72,10 @@ public class ProgressTests
         Assert.Same(inventory.armourProgress[1], inventory.currentArmourProgress);
     }
 
+    // With the network on and Facebook logged in, the start adds the login, synchronizes with the
+    // cloud dataset and then reads the progress it held, here on a device with nothing saved.
     [Fact]
-    public void Synchronize_TakesTheCloudRecordsThenReadsTheProgress()
+    public void OnlineStart_ReadsTheProgressTheCloudHeld()
     {
         GameData gameData = NewGame();
         if (Directory.Exists(Cloud.Dataset.Folder))
@@ -81,15 +84,16 @@ public class ProgressTests
         }
         gameData.AddResource(GameResource.Gold, 100);
         gameData.SavePlayerData();
-        PlayerPrefs.DeleteAll();
-        gameData.isInit = false;
-
-        SyncClient.Instance.Credentials.AddLogin("graph.facebook.com", "token");
         SyncClient.Instance.FBSynchronize();
 
+        Host.Reset();
+        Application.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+        FB.LogIn("token");
+        gameData = GameScene.StartGame();
+
+        Assert.Equal("token", SyncClient.Instance.Credentials.Logins["graph.facebook.com"]);
         Assert.True(gameData.isInit);
         Assert.Equal(600, gameData.GetResource(GameResource.Gold));
-        Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString(GameData.playerProData)));
     }
 
     [Fact]

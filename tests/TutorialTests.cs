@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,9 +49,15 @@ public class TutorialTests
         return step;
     }
 
-    static GameObject Canvas()
+    // The first-play steps need GameData; a relaunch reads the saved PlayerPrefs file again.
+    static GameObject Canvas(bool relaunch = false)
     {
         Host.Reset();
+        if (relaunch)
+        {
+            PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+        }
+        GameScene.StartGame();
         var canvas = new GameObject("Canvas");
         canvas.SetActive(false);
         return canvas;
@@ -132,6 +139,43 @@ public class TutorialTests
         Assert.All(steps, s => Assert.False(s.uiPanel.activeSelf));
         Assert.Equal(2, steps[2].transform.GetSiblingIndex());
         Assert.Empty(Host.Exceptions);
+    }
+
+    // The completion is saved (PlayerPrefs are saved at exit), so the next launch shows no step.
+    [Fact]
+    public void CompletedFirstPlaySequence_DoesNotShowAgainAtTheNextLaunch()
+    {
+        foreach (string shown in new[] { "Step 0", "" })
+        {
+            GameObject canvas = Canvas(shown == "");
+            Step<MissionSelectionTutorial>(canvas, 0);
+            TutorialManager manager = Manager(canvas);
+            canvas.SetActive(true);
+            Host.Frame();
+            Assert.Equal(shown, manager.explanationText.text);
+            Assert.True(GameData.Instance.isPlayFtueCompleted);
+            PlayerPrefs.Save();
+        }
+    }
+
+    // The step's end removes the listeners added by code; the inspector-wired call stays.
+    [Fact]
+    public void InspectorCall_StillRunsAfterItsTutorialStepEnded()
+    {
+        GameObject canvas = Canvas();
+        FtueTutorial step = Step<FtueTutorial>(canvas, 0, 1);
+        Manager(canvas);
+        Button button = step.buttonsToClick[0];
+        int calls = 0;
+        UnityEventTools.AddPersistentListener(button.onClick, () => calls++);
+        canvas.SetActive(true);
+
+        Host.Frame();
+        button.onClick.Invoke();
+        Host.Frame();
+        Assert.False(step.uiPanel.activeSelf);
+        button.onClick.Invoke();
+        Assert.Equal(2, calls);
     }
 
     /// <summary>

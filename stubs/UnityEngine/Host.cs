@@ -62,7 +62,8 @@ namespace UnityEngine
         }
 
         /// <summary>Forgets every object without sending messages, and clears Time, Input, in-memory PlayerPrefs,
-        /// the exceptions list and the physics, analytics, touch-input and Facebook stand-ins; Random is reseeded with 0.</summary>
+        /// the exceptions list, the internet reachability and the physics, analytics, touch-input and Facebook
+        /// stand-ins; Random is reseeded with 0.</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_gameObjects)
@@ -83,6 +84,7 @@ namespace UnityEngine
             Analytics.Analytics.HostReset();
             CnControls.CnInputManager.HostReset();
             Facebook.Unity.FB.HostReset();
+            Application.HostReset();
         }
 
         // ---- messages ----

@@ -138,6 +138,7 @@ namespace UnityEngine
             {
                 var ne = (UnityEvent)Create(t);
                 map[v] = result = ne;
+                ne.m_persistentCalls = ev.m_persistentCalls;
                 foreach (UnityAction d in ev.m_listeners)
                     ne.m_listeners.Add(d.Target is Object o && map.TryGetValue(o, out object to) && !d.Method.IsStatic
                         ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), to, d.Method) : d);

@@ -1,5 +1,6 @@
 // Stand-ins for Unity's Time, Input (keys set by the host), KeyCode, Debug (to the console),
-// Application, NetworkReachability, Screen, SleepTimeout, AssetBundle and the SceneManagement namespace.
+// Application (internet reachability set by the host), NetworkReachability, Screen, SleepTimeout, AssetBundle
+// and the SceneManagement namespace.
 using System;
 using System.Collections.Generic;
 
@@ -57,13 +58,19 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 
-    public enum NetworkReachability { NotReachable = 0 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
         public static bool isEditor => false;
-        public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
+        /// <summary>NotReachable unless the host sets it; Host.Reset puts it back.</summary>
+        public static NetworkReachability internetReachability { get; private set; }
         public static int targetFrameRate { get; set; } = -1;
+
+        /// <summary>Host: the network as the device has it, kept until set again.</summary>
+        public static void SetInternetReachability(NetworkReachability reachability) { internetReachability = reachability; }
+
+        internal static void HostReset() { internetReachability = NetworkReachability.NotReachable; }
     }
 
     public static class SleepTimeout
