@@ -82,8 +82,6 @@ public class Arrow : AbhimanyuWeaponBase
         // One hit per arrow: it stops where it hit and can't hit again.
         m_flying = false;
         m_collider.enabled = false;
-        if(!enemy.IsDead())
-            Abhimanyu.Instance.IncreaseCombo();
         enemy.TakeDamage(this, m_transform.position, m_direction);
         CancelInvoke();
         Despawn(m_stayAfterHit);

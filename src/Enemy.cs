@@ -212,7 +212,8 @@ public class Enemy : StateMachine {
 
 	/// <summary>
 	/// DontHit enemies take no hits, OnlySword ones only melee hits and OnlyArrow ones only ranged
-	/// hits. Armour takes the damage first; what it cannot hold goes to health.
+	/// hits. An accepted hit raises the hero's combo. Armour takes the damage first; what it cannot
+	/// hold goes to health.
 	/// </summary>
 	public virtual void TakeDamage(AbhimanyuWeaponBase weapon, Vector3 position, Vector3 direction){
 		if(IsDead() || m_hittableType == SpawnPoint.HittableType.DontHit){
@@ -226,6 +227,7 @@ public class Enemy : StateMachine {
 		}
 		float damage = weapon.damage;
 		GameData.Instance.AddTotalDamage(GameData.Instance.missionsData.currentMissionData.levelNo, Mathf.RoundToInt(damage));
+		Abhimanyu.Instance.IncreaseCombo();
 		if(isArmour && m_armour > 0){
 			float soaked = Mathf.Min(m_armour, damage);
 			m_armour -= soaked;

@@ -26,8 +26,6 @@ public class Talwar : AbhimanyuWeaponBase
         // The hit point is the point on the enemy collider closest to the blade. The direction runs
         // from the blade to that point.
         Vector3 hitPos = other.ClosestPoint(transform.position);
-        if(!enemy.IsDead())
-            m_abhimanyu.IncreaseCombo();
         enemy.TakeDamage(this, hitPos, hitPos - transform.position);
     }
 }

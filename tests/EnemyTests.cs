@@ -264,6 +264,7 @@ public class EnemyTests
         Assert.Equal(health, enemy.m_health);
         Assert.Equal(armour, enemy.m_armourRatio);
         Assert.Equal(health < 100f ? 50 : 0, GameData.Instance.GetTotalDamage(0));
+        Assert.Equal(health < 100f ? 1 : 0, GameData.Instance.GetMaxComboAchieved(0));
     }
 
     [Fact]
