@@ -428,8 +428,11 @@ public class Abhimanyu : StateMachine
         {
             closeHit = hit2.distance > hit3.distance?hit2:hit3;
         }
-        m_onGroundFar = closeHit.distance < 1.2f;
-        m_distanceFromGroundFar = closeHit.distance - 1f;
+        // A miss reports distance 0, so the farthest ray is a miss only when all three missed:
+        // then, as above, not grounded at the full ray length.
+        b = b1 || b2 || b3;
+        m_onGroundFar = b && closeHit.distance < 1.2f;
+        m_distanceFromGroundFar = b ? closeHit.distance - 1f : 100;
         
 
         m_animator.SetBool("Falling", !m_onGround);

@@ -8,8 +8,8 @@ using CnControls;
 
 /// <summary>
 /// Bow state of the weapon state machine. It aims with AimIK at an arrow-hittable enemy and keeps
-/// one pooled arrow on m_arrowPivot. It fires when m_shoot is set and the shot cooldown has run
-/// out.
+/// one pooled arrow on m_arrowPivot. It fires when m_shoot is set, the shot cooldown has run
+/// out and that arrow is in hand.
 /// </summary>
 public class AwBow : AwState
 {
@@ -122,6 +122,8 @@ public class AwBow : AwState
 
 			canArrowFollow = false;
 			m_target = m_defaultRangedTarget;
+			m_aimIK.solver.target = m_target;
+			m_lookAtIK.solver.target = m_target;
 			return;
 		}
 
@@ -138,6 +140,8 @@ public class AwBow : AwState
 
 			canArrowFollow = false;
 			m_target = m_defaultRangedTarget;
+			m_aimIK.solver.target = m_target;
+			m_lookAtIK.solver.target = m_target;
 			return;
 		}
 
@@ -231,7 +235,9 @@ public class AwBow : AwState
 		targetDir.y = 0;
 		targetDir.Normalize();
 
-		if (m_shoot && m_shootTimer <= 0)
+		// A shot waits for the arrow in hand, which can be later than the cooldown at agility
+		// above 1.
+		if (m_shoot && m_shootTimer <= 0 && m_arrowInHand != null)
 		{
 			{
 				// A lerp factor of 1 snaps straight to the target direction before the arrow

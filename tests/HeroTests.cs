@@ -194,6 +194,7 @@ public class HeroTests
         Assert.Equal(1, hero.m_swordsUsed);
         hero.RequestState("Locomotion");
         Host.Frame();
+        Object.FindObjectOfType<AwBow>().m_agilityMultiplier = 2;
         Press("Ranged");
         Assert.Equal("Ranged", State(hero.m_weaponManager));
         Arrow arrow = Object.FindObjectOfType<Arrow>();
@@ -203,6 +204,11 @@ public class HeroTests
         Assert.Equal(hero.m_arrows.m_maxValue - hero.m_arrows.cost, hero.m_arrows.m_currentValue, 3);
         Assert.Null(arrow.transform.parent);
         Assert.True(arrow.transform.position.z > 3);
+        // At agility 2 the cooldown ends before the arrow is back: the press waits for the arrow.
+        Press("Ranged");
+        Host.Run(0.1f);
+        Assert.Equal(2, hero.m_arrowsShot);
+        Assert.Equal(hero.m_arrows.m_maxValue - 2 * hero.m_arrows.cost, hero.m_arrows.m_currentValue, 3);
         Press("Melee");
         Assert.Equal("Melee", State(hero.m_weaponManager));
     }

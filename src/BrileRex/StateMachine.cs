@@ -139,10 +139,14 @@ namespace BrileRex
 
 
             // here we are forcefully changing the state without asking current state 
-			if(m_currentState != m_requestedState)
-				m_requestedState.OnRequestOveride();
+			// A request that a pending Unoverridable one rejects below tells neither state.
+			if(m_requestType != RequestType.Unoverridable)
+			{
+				if(m_currentState != m_requestedState)
+					m_requestedState.OnRequestOveride();
 
-			state.OnRequested();
+				state.OnRequested();
+			}
 
 			RequestState(state, type);
 		}
