@@ -58,7 +58,8 @@ public class ArmourComparePopUp:ComparePopUp
 		elementalDamageReduction2.text = Utility.ConvertFloatToString(armourSchematics2.schematicsLevelDatas[currentLevel2].elementalDamageReduction*100)+"%";
 
 		// Fire uses sprite 0 and Frost uses sprite 1, so elementalAffinitySprites needs both
-		// entries.
+		// entries. Each icon is shown again here and hidden only when its own armour has no element.
+		elementalAffinityImage1.gameObject.SetActive(true);
 		if(armourSchematics.elementalEffectType == ElementalEffectType.Fire)
 		{
 			elementalAffinityImage1.sprite = elementalAffinitySprites[0];
@@ -67,7 +68,12 @@ public class ArmourComparePopUp:ComparePopUp
 		{
 			elementalAffinityImage1.sprite = elementalAffinitySprites[1];
 		}
+		else
+		{
+			elementalAffinityImage1.gameObject.SetActive(false);
+		}
 
+		elementalAffinityImage2.gameObject.SetActive(true);
 		if(armourSchematics2.elementalEffectType == ElementalEffectType.Fire)
 		{
 			elementalAffinityImage2.sprite = elementalAffinitySprites[0];
@@ -78,7 +84,6 @@ public class ArmourComparePopUp:ComparePopUp
 		}
 		else
 		{
-			elementalAffinityImage1.gameObject.SetActive(false);
 			elementalAffinityImage2.gameObject.SetActive(false);
 		}
 

@@ -102,6 +102,10 @@ public class ArmourSchematicUI : SchematicUI
 
 	public void OnCompareClick()
 	{
+		// Only the slot that starts this compare keeps the flag; one left by an earlier compare
+		// would cancel this one.
+		foreach (ArmourSchematicUI slot in armourManager.armourSchematicUI)
+			slot.isCompareClicked = false;
 		isCompareClicked = true;
 		HideInfoObject();
 		armourManager.Compare(armourSchematics,armourProgress);

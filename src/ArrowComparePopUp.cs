@@ -61,7 +61,8 @@ public class ArrowComparePopUp : ComparePopUp
         elementalDamage2.text = Utility.ConvertIntToString(Mathf.RoundToInt(arrowSchematics2.schematicsLevelDatas[index2].elementalDamageMul * GameData.Instance.plrLvlUpData.arrowBaseDamage)) + string.Empty;
 
         // Sprite 0 is fire and sprite 1 is frost, so elementalAffinitySprites needs at least two
-        // entries.
+        // entries. Each icon is shown again here and hidden only when its own arrow has no element.
+        elementalAffinityImage1.gameObject.SetActive(true);
         if (arrowSchematics.elementalEffectType == ElementalEffectType.Fire)
         {
             elementalAffinityImage1.sprite = elementalAffinitySprites[0];
@@ -70,7 +71,12 @@ public class ArrowComparePopUp : ComparePopUp
         {
             elementalAffinityImage1.sprite = elementalAffinitySprites[1];
         }
+        else
+        {
+            elementalAffinityImage1.gameObject.SetActive(false);
+        }
 
+        elementalAffinityImage2.gameObject.SetActive(true);
         if (arrowSchematics2.elementalEffectType == ElementalEffectType.Fire)
         {
             elementalAffinityImage2.sprite = elementalAffinitySprites[0];
@@ -81,7 +87,6 @@ public class ArrowComparePopUp : ComparePopUp
         }
         else
         {
-            elementalAffinityImage1.gameObject.SetActive(false);
             elementalAffinityImage2.gameObject.SetActive(false);
         }
 

@@ -109,6 +109,10 @@ public class ArrowSchematicsUI : SchematicUI
 
     public void OnCompareClick()
     {
+        // Only the row that starts this compare keeps the flag; one left by an earlier compare
+        // would cancel this one.
+        foreach (ArrowSchematicsUI row in arrowManager.arrowSchematicsUI)
+            row.isCompareClicked = false;
         isCompareClicked = true;
         HideInfoObject();
         arrowManager.Compare(arrowSchematics, arrowProgress);

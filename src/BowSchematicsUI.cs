@@ -125,7 +125,10 @@ public class BowSchematicsUI : SchematicUI {
 
 	public void OnCompareClick()
 	{
-		// The next OnClick uses this flag to leave compare mode.
+		// The next OnClick uses this flag to leave compare mode. Only the row that starts this compare
+		// keeps it, so a flag left by an earlier compare cancels nothing.
+		foreach (BowSchematicsUI row in bowManager.bowSchematicsUI)
+			row.isCompareClicked = false;
 		isCompareClicked = true;
 
 		HideInfoObject();

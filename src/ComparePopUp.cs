@@ -112,7 +112,7 @@ public class ComparePopUp : MonoBehaviour {
 		}
 		else if(canUpgrade1)
 		{
-            requirementText1.text = Singleton<Localization>.Instance.Translate("upgrade requirements");
+            requirementText1.text = Singleton<Localization>.Instance.Translate("upgrade requirement");
             requirementText1.font = Singleton<Localization>.Instance.defaultFont;
 
 			upgraderRequirementObject1.SetActive(true);

@@ -122,6 +122,41 @@ public class ArmouryTests
 		Assert.Equal("25%", popUp.elementalDamageReduction2.text);
 		Assert.Equal("∞", popUp.durability1.text);
 		Assert.Equal("10", popUp.durability2.text);
+		Assert.False(popUp.elementalAffinityImage1.gameObject.activeSelf);
+		Assert.True(popUp.elementalAffinityImage2.gameObject.activeSelf);
+
+		// Each icon follows its own armour: Fire beside Leather keeps its icon, Fire beside Frost
+		// shows both again.
+		popUp.Show(Inventory.armourData[1], Inventory.armourProgress[1], Inventory.armourData[0], Inventory.armourProgress[0]);
+		Assert.True(popUp.elementalAffinityImage1.gameObject.activeSelf);
+		Assert.False(popUp.elementalAffinityImage2.gameObject.activeSelf);
+		popUp.Show(Inventory.armourData[1], Inventory.armourProgress[1], Inventory.armourData[2], Inventory.armourProgress[2]);
+		Assert.True(popUp.elementalAffinityImage2.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ALaterCompareIsNotCancelledByAnEarlierOnesRow()
+	{
+		BowManager bows = Open<BowManager>();
+		bows.bowSchematicsUI[0].OnCompareClick();
+		bows.bowSchematicsUI[1].OnClick();
+		bows.bowComparePop.OnBackClick();
+		bows.bowSchematicsUI[1].OnCompareClick();
+		bows.bowSchematicsUI[0].OnClick();
+		Assert.True(bows.bowComparePop.gameObject.activeSelf);
+		Assert.Equal("Long Bow", bows.bowComparePop.weaponName1.text);
+
+		// Fire beside Iron keeps the fire icon, and the next compare shows it again on side 2.
+		ArrowManager arrows = Open<ArrowManager>();
+		ArrowComparePopUp popUp = arrows.bowComparePop;
+		arrows.arrowSchematicsUI[1].OnCompareClick();
+		arrows.arrowSchematicsUI[0].OnClick();
+		Assert.True(popUp.elementalAffinityImage1.gameObject.activeSelf);
+		popUp.OnBackClick();
+		arrows.arrowSchematicsUI[0].OnCompareClick();
+		arrows.arrowSchematicsUI[1].OnClick();
+		Assert.True(popUp.gameObject.activeSelf);
+		Assert.True(popUp.elementalAffinityImage2.gameObject.activeSelf);
 	}
 
 	[Theory]
