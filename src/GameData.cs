@@ -377,15 +377,16 @@ public class GameData : MonoBehaviour {
     }
 
     /// <summary>
-    /// Integer division truncates, so 7 deaths with maxUnlockMission 3 gives 2. A zero divisor
+    /// maxUnlockMission is counted from zero, as in GetTotalMissionsPlayed. Integer division
+    /// truncates, so 7 deaths with maxUnlockMission 3 (four missions) gives 1. A zero divisor
     /// returns 0.
     /// </summary>
     public int GetAverageDeathsPerMission (int level) {
-        if (missionsData.levelsProData[level].maxUnlockMission == 0) {
+        if (GetTotalMissionsPlayed (level) == 0) {
             return 0;
         }
         else {
-            return missionsData.levelsProData[level].totalDeath / missionsData.levelsProData[level].maxUnlockMission;
+            return missionsData.levelsProData[level].totalDeath / GetTotalMissionsPlayed (level);
         }
     }
 

@@ -91,18 +91,18 @@ public class Hodor : MonoBehaviour
 	protected void Start()
 	{
 		healthBar.gameObject.SetActive(true);
+		healthBar.value = m_healthRatio;
 	}
 
 	// Update is called once per frame
 	protected void Update()
 	{
 		m_noTriggerHurtyTimer -= Time.deltaTime;
-		healthBar.value = m_healthRatio;
 
 		healthBar.value = Mathf.Lerp(healthBar.value, m_HodorHealthBarFillTarget, Time.deltaTime * m_barLerpSpeed);
 
 		// Health Bar Billboard effect.
-		healthBar.transform.LookAt(transform.position + Camera.main.transform.rotation * Vector3.forward, Camera.main.transform.rotation * Vector3.up);
+		healthBar.transform.LookAt(healthBar.transform.position + Camera.main.transform.rotation * Vector3.forward, Camera.main.transform.rotation * Vector3.up);
 		// Zeroing the roll keeps the bar level while it faces the camera.
 		Vector3 eular = healthBar.transform.eulerAngles;
 		eular.z = 0;
@@ -184,23 +184,23 @@ public class Hodor : MonoBehaviour
 				AoeRanged aoeRanged = other.GetComponentInParent<AoeRanged>();
 				if (aoeRanged != null)
 				{
-					// Trigger hits pass a fixed hurtID 5, the world origin as effect position and
-					// Vector3.one as direction.
-					TakeDamage(aoeRanged.damage, 5, WeaponType.Ranged, Vector3.zero, Vector3.one);
+					// Trigger hits pass a fixed hurtID 5, the character's position as effect position
+					// and Vector3.one as direction.
+					TakeDamage(aoeRanged.damage, 5, WeaponType.Ranged, transform.position, Vector3.one);
 					return;
 				}
 
 				AoeMelee aoeMelee = other.GetComponentInParent<AoeMelee>();
 				if (aoeMelee != null)
 				{
-					TakeDamage(aoeMelee.damage, 5, WeaponType.Melee, Vector3.zero, Vector3.one);
+					TakeDamage(aoeMelee.damage, 5, WeaponType.Melee, transform.position, Vector3.one);
 					return;
 				}
 
 				ApplyDamageToAbhimanyu applyDamageToAbhimanyu = other.GetComponentInParent<ApplyDamageToAbhimanyu>();
 				if (applyDamageToAbhimanyu != null)
 				{
-					TakeDamage(applyDamageToAbhimanyu.GetDamage(), 5, WeaponType.Melee, Vector3.zero, Vector3.one);
+					TakeDamage(applyDamageToAbhimanyu.GetDamage(), 5, WeaponType.Melee, transform.position, Vector3.one);
 					return;
 				}
 			}

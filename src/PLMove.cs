@@ -61,8 +61,9 @@ public class PLMove : PLState
             return;
         }
 
-        // Arrival means the agent is within its stoppingDistance of the checkpoint.
-        if (payload.agent.remainingDistance <= payload.agent.stoppingDistance)
+        // Arrival means the agent's path is computed and it is within its stoppingDistance of the
+        // checkpoint; while the path is pending the remaining distance reads 0.
+        if (!payload.agent.pathPending && payload.agent.remainingDistance <= payload.agent.stoppingDistance)
         {
             payload.moveTargetCheckPoint.m_eventsOnReachCheckPoint.Invoke();
             payload.RequestState(m_onExitState);

@@ -149,7 +149,7 @@ public class EscortTests
         Assert.Equal(new[] { level }, log);
     }
 
-    // Max health is the mission's hodorHealth (100); the bar follows the ratio and blends its
+    // Max health is the mission's hodorHealth (100); the bar eases to the ratio and blends its
     // colour; at zero health GameOver ends the mission and Hodor is deactivated.
     [Fact]
     public void Hodor_HealthBar_AndGameOverAtZero()
@@ -159,8 +159,8 @@ public class EscortTests
         Hodor hodor = Hodor.Instance;
         Assert.Equal(100f, hodor.m_maxHealth);
         hodor.TakeDamage(50f, 0, WeaponType.Melee, Vector3.zero, Vector3.forward);
-        Host.Frame();
-        Assert.Equal(0.5f, hodor.GetComponentInChildren<Slider>().value);
+        Host.Run(2f);
+        Assert.Equal(0.5f, hodor.GetComponentInChildren<Slider>().value, 3);
         Assert.Equal(new Color(0.5f, 0.5f, 0f, 1f), hodor.hodorHealthBar.color);
         Assert.False(hodor.IsDead());
 

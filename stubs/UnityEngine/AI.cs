@@ -38,6 +38,9 @@ namespace UnityEngine.AI
         /// (exactly stoppingDistance once arrived; 0 with no destination).</summary>
         public float remainingDistance { get { return m_remaining; } }
 
+        /// <summary>Always false: the straight-line path is ready as soon as SetDestination returns.</summary>
+        public bool pathPending { get { return false; } }
+
         /// <summary>Each frame after Update: enabled agents on active objects step toward their destination.</summary>
         internal static void HostUpdate(float dt)
         {
