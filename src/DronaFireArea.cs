@@ -45,7 +45,10 @@ public class DronaFireArea : MonoBehaviour
 			m_originalRotation = transform.localRotation;
 			
 			//get material of the plane to set fade color
-            m_planeMaterial = m_groundPlane.material;
+            if(m_groundPlane != null)
+            {
+                m_planeMaterial = m_groundPlane.material;
+            }
 			
 			//get traps
             m_traps = gameObject.GetComponentsInChildren<DronaFireTrap>();

@@ -58,10 +58,11 @@ public class DronaGiantHand : MonoBehaviour
         }
 
         // Reparented so the trigger no longer follows the hand's rotation or its active state.
+        // A Spawn that ran before Start (see Spawn) keeps the triggers it turned on.
         m_shieldDeactivateTrigger.transform.parent = this.transform.parent;
-        m_shieldDeactivateTrigger.SetActive(false);
+        m_shieldDeactivateTrigger.SetActive(m_animator.GetBool("Spawn"));
 
-        m_proximityTrigger.SetActive(false);
+        m_proximityTrigger.SetActive(m_animator.GetBool("Spawn"));
 
         m_transform = transform;
         m_abhimanyu = Abhimanyu.Instance.m_transform;

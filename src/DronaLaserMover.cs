@@ -21,7 +21,7 @@ public class DronaLaserMover : MonoBehaviour
         {
             // The source is kept so OnDisable can stop it; pitch is applied to the returned
             // source.
-            m_audioSource = MundoSound.Play(m_audioEffect, 1f, Vector3.zero, true, 0, m_transform);
+            m_audioSource = MundoSound.Play(m_audioEffect, 1f, Vector3.zero, true, 0, transform);
             m_audioSource.pitch = m_pitch;
 
         }

@@ -45,10 +45,15 @@ public class EnemyAttackAnimation : StateMachineBehaviour {
 
 	// OnStateExit is called when a transition ends and the state machine finishes evaluating this state
 	override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-		// On exit, EndAttack fires only if m_attackEnd was reached and it has not already fired.
-		if(!m_ended && stateInfo.normalizedTime >= m_attackEnd){
+		// On exit, EndAttack fires if the attack started or m_attackEnd was reached, and it has not
+		// already fired; a scaled speed is restored.
+		if(!m_ended && (m_started || stateInfo.normalizedTime >= m_attackEnd)){
 			m_ended = true;
 			m_Enemy.EndAttack();
+		}
+		if(m_speedAffected && (m_Enemy.isElementalDamage && m_Enemy.elementalEffectType == ElementalEffectType.Frost) == false)
+		{
+			animator.speed = m_speedBackup;
 		}
 	}
 	

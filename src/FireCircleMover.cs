@@ -31,7 +31,7 @@ public class FireCircleMover : MonoBehaviour {
     {
         if(m_audioEffect != null)
         {
-            m_audioSource = MundoSound.Play(m_audioEffect, 1f, Vector3.zero, true, 0f,m_transform, 0f);
+            m_audioSource = MundoSound.Play(m_audioEffect, 1f, Vector3.zero, true, 0f,transform, 0f);
             m_audioSource.pitch = m_pitch;
         }
 

@@ -55,7 +55,7 @@ public class KarnaRainOfFire : LSAttack {
         Quaternion targetRotation = Quaternion.LookRotation(diff, Vector3.up);
         targetRotation = Quaternion.Lerp(m_transform.rotation, targetRotation, Time.deltaTime * m_lookAtSpeed);
         m_transform.rotation = targetRotation;
-        if (isStartAttck && m_moveLocalEffect)
+        if (isStartAttck && m_moveLocalEffect && m_effectOnEnemy != null)
         {
             // Rises 16 units per second until the spawn coroutine clears isStartAttck 2 seconds
             // later, which is about 32 units.

@@ -86,6 +86,7 @@ public class BossTests
         ESDronaLaser laser = EnemyScene.State<ESDronaLaser>(drona, "Laser");
         laser.m_exitAfter = 2f;
         laser.m_laserMover = EnemyScene.Inactive("LaserMover").AddComponent<DronaLaserMover>();
+        laser.m_laserMover.m_audioEffect = AudioClip.Create("Hum", 1f);
         ParticleSystem beam = new GameObject("Beam").AddComponent<ParticleSystem>();
         ParticleSystem.EmissionModule emission = beam.emission;
         emission.enabled = false;
@@ -97,6 +98,8 @@ public class BossTests
         drona.RequestState("Laser");
         Host.Frame();
         Transform mover = laser.m_laserMover.transform;
+        // The hum, started on the mover's first enable, follows it.
+        Assert.True(mover.GetComponentInChildren<AudioSource>().isPlaying);
         Assert.Equal(0.1f, mover.position.y, 3);
         Assert.InRange(mover.position.z, 4.8f, 5.01f);
         Assert.True(beam.emission.enabled);
@@ -196,15 +199,20 @@ public class BossTests
         Assert.Equal(1, hero.m_arrowsHitCount);
     }
 
-    [Fact]
-    public void FireTrapCatchesTheHeroOnceArmedAndPausesTheArea()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]   // an area with no ground plane
+    public void FireTrapCatchesTheHeroOnceArmedAndPausesTheArea(bool plane)
     {
         Abhimanyu hero = EnemyScene.Start();
         GameObject go = EnemyScene.Inactive("FireArea");
         DronaFireArea area = go.AddComponent<DronaFireArea>();
         area.m_rotation = go.AddComponent<MagicalFX.FX_Rotation>();
-        area.m_groundPlane = EnemyScene.Child(go, "Plane", Vector3.zero).AddComponent<MeshRenderer>();
-        area.m_groundPlane.material = new Material();
+        if (plane)
+        {
+            area.m_groundPlane = EnemyScene.Child(go, "Plane", Vector3.zero).AddComponent<MeshRenderer>();
+            area.m_groundPlane.material = new Material();
+        }
         area.m_onTrapHitEvents = new UnityEvent();
         int caught = 0;
         area.m_onTrapHitEvents.AddListener(() => caught++);
@@ -235,10 +243,10 @@ public class BossTests
     }
 
     [Theory]
-    [InlineData(3f, "HitVeryClose")]
-    [InlineData(12f, "HitClose")]
-    [InlineData(15f, "HitFar")]
-    public void GiantHandStrikesByTheHerosDistanceAndHurtsOnlyAfterTheGroundHit(float distance, string strike)
+    [InlineData(3f, "HitVeryClose", true)]
+    [InlineData(12f, "HitClose", true)]
+    [InlineData(15f, "HitFar", false)]   // spawned before its Start
+    public void GiantHandStrikesByTheHerosDistanceAndHurtsOnlyAfterTheGroundHit(float distance, string strike, bool started)
     {
         EnemyScene.Start();
         GameObject go = EnemyScene.Inactive("GiantHand");
@@ -253,10 +261,15 @@ public class BossTests
         hand.m_proximityTrigger = new GameObject("Proximity");
         hand.m_onHitGroundEvents = new UnityEvent();
         hand.m_hitAfterAbhimanyuEnterTrigger = 1f;
-        go.SetActive(true);
-        Host.Frame();
+        if (started)
+        {
+            go.SetActive(true);
+            Host.Frame();
+        }
 
         hand.Spawn();
+        Host.Frame();
+        Assert.True(hand.m_proximityTrigger.activeSelf && hand.m_shieldDeactivateTrigger.activeSelf);
         hand.AboutToAttack();
         for (int i = 0; i < 66; i++)
         {

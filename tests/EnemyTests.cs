@@ -134,7 +134,7 @@ public class EnemyTests
 
     [Theory]
     [InlineData(0.2f, false)]
-    [InlineData(0.45f, true)]   // started but left before the end: EndAttack never comes
+    [InlineData(0.45f, true)]   // started but left before the end: the exit ends it
     [InlineData(0.8f, false)]
     public void AttackAnimationArmsTheWeaponBetweenItsThresholds(float exitAt, bool armed)
     {
@@ -145,10 +145,15 @@ public class EnemyTests
         Host.Run(0.1f);
         Enemy enemy = wave.m_enemySpawned[0];
 
-        EnemyScene.Swing(enemy, 0.3f, 0.6f);
+        // The swing also slows the animator between its thresholds; each exit leaves it at speed 1.
+        enemy.m_animator.AddBehaviour(new EnemyAttackAnimation { m_attackStart = 0.3f, m_attackEnd = 0.6f, m_affectAnimSpeedStart = 0.3f, m_affectAnimSpeedEnd = 0.6f, m_affectAnimSpeedBy = 0.8f });
+        enemy.m_animator.EnterState("Swing", 1f);
         Host.Run(exitAt);
+        Collider blade = enemy.GetComponentInChildren<EnemyMeleeWeapon>().m_collider;
+        Assert.Equal(armed, blade.enabled);
         enemy.m_animator.ExitState();
-        Assert.Equal(armed, enemy.GetComponentInChildren<EnemyMeleeWeapon>().m_collider.enabled);
+        Assert.False(blade.enabled);
+        Assert.Equal(1f, enemy.m_animator.speed);
     }
 
     [Theory]
