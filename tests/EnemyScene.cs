@@ -109,9 +109,9 @@ public static class EnemyScene
     /// <summary>
     /// The animator state that calls the enemy's attack events at these normalized times.
     /// </summary>
-    public static void Swing(Enemy enemy, float start, float end)
+    public static void Swing(Enemy enemy, float start, float end, float speedBy = 1f)
     {
-        enemy.m_animator.AddBehaviour(new EnemyAttackAnimation { m_attackStart = start, m_attackEnd = end, m_hurtID = 2 });
+        enemy.m_animator.AddBehaviour(new EnemyAttackAnimation { m_attackStart = start, m_attackEnd = end, m_hurtID = 2, m_affectAnimSpeedStart = start, m_affectAnimSpeedEnd = end, m_affectAnimSpeedBy = speedBy });
         enemy.m_animator.EnterState("Swing", 1f);
     }
 

@@ -146,8 +146,7 @@ public class EnemyTests
         Enemy enemy = wave.m_enemySpawned[0];
 
         // The swing also slows the animator between its thresholds; each exit leaves it at speed 1.
-        enemy.m_animator.AddBehaviour(new EnemyAttackAnimation { m_attackStart = 0.3f, m_attackEnd = 0.6f, m_affectAnimSpeedStart = 0.3f, m_affectAnimSpeedEnd = 0.6f, m_affectAnimSpeedBy = 0.8f });
-        enemy.m_animator.EnterState("Swing", 1f);
+        EnemyScene.Swing(enemy, 0.3f, 0.6f, 0.8f);
         Host.Run(exitAt);
         Collider blade = enemy.GetComponentInChildren<EnemyMeleeWeapon>().m_collider;
         Assert.Equal(armed, blade.enabled);
