@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The armoury screens (job 13) built as a scene builds them: the manager with its rows, detail
+/// The armoury screens built as a scene builds them: the manager with its rows, detail
 /// panel and popups wired in the inspector, activated once GameData has started.
 /// </summary>
 public class ArmouryTests

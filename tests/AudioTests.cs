@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Audio and small helpers (job 15): sound effects, the music and wind crossfader, animator hooks,
+/// Audio and small helpers: sound effects, the music and wind crossfader, animator hooks,
 /// delayed events, emission, reparenting and the splash fade, through the host loop.
 /// </summary>
 public class AudioTests

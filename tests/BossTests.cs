@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
-/// Bosses (job 8): Drona's chakravyuh, laser, fire traps and giant hand, Karna's rain of fire and
+/// Bosses: Drona's chakravyuh, laser, fire traps and giant hand, Karna's rain of fire and
 /// fire circle, and the totems, each built as its boss scene holds it, with the hero at the origin.
 /// </summary>
 public class BossTests

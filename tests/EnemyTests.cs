@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Enemies (job 7): spawned by a sub-wave from a pool, fighting through their situations, the
+/// Enemies: spawned by a sub-wave from a pool, fighting through their situations, the
 /// animator's attack events and their weapons, dying out of the wave into the statistics.
 /// </summary>
 public class EnemyTests

@@ -53,7 +53,7 @@ public class EscortTests
         return Hodor.Instance.GetComponent<Payload>();
     }
 
-    // Job 10: the mission's start has the first checkpoint call the payload to it; reaching it starts
+    // The mission's start has the first checkpoint call the payload to it; reaching it starts
     // a sub-wave there, and once its enemy is dead the sub-wave's end (which also ends the mission)
     // has the next checkpoint call it on.
     [Fact]

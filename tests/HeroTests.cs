@@ -42,7 +42,7 @@ public class HeroTests
         public void RequestHard(string name) { RequestState(name, RequestType.Unoverridable); }
     }
 
-    // Job 1: requests switch in LateUpdate, the last one of the frame winning; m_stateTime restarts.
+    // Requests switch in LateUpdate, the last one of the frame winning; m_stateTime restarts.
     [Fact]
     public void StateMachine_SwitchesAtFrameEnd_LastRequestWins()
     {
@@ -76,7 +76,7 @@ public class HeroTests
         Assert.Equal("B", State(machine));
     }
 
-    // Job 2: armour soaks its share, health the rest; a fatal hit ends in Death, GameOver, the
+    // Armour soaks its share, health the rest; a fatal hit ends in Death, GameOver, the
     // mission's end and one analytics event.
     [Fact]
     public void Damage_ArmourSoaks_DeathEndsTheMission()
@@ -99,7 +99,7 @@ public class HeroTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // The doc's case: with 3 armour left, a hit of 20 at 0.25 empties it and costs 17 health.
+    // TakeDamage's own example: with 3 armour left, a hit of 20 at 0.25 empties it and costs 17 health.
     [Fact]
     public void Damage_ArmourRunningOutPassesTheRestToHealth()
     {
@@ -157,7 +157,7 @@ public class HeroTests
         Assert.Equal(2, hero.m_arrowsHitCount);
     }
 
-    // Job 3: the stick drives the animator, half stick giving half the local vector; FreezeFor
+    // The stick drives the animator, half stick giving half the local vector; FreezeFor
     // zeroes it for a while; the ground below sets Falling and DisFromGround.
     [Fact]
     public void Input_StickFreezeAndGround()
@@ -184,7 +184,7 @@ public class HeroTests
         Assert.Equal(5, animator.GetFloat("DisFromGround"), 3);
     }
 
-    // Job 4: Melee swings (counted), Ranged draws a pooled arrow and shoots it, Melee puts the bow away.
+    // Melee swings (counted), Ranged draws a pooled arrow and shoots it, Melee puts the bow away.
     [Fact]
     public void Weapons_SwordSwingAndBowShot()
     {
@@ -257,7 +257,7 @@ public class HeroTests
         Assert.True(arrows.m_currentValue > arrows.m_maxValue - arrows.cost);
     }
 
-    // Job 5: the dash runs along the facing and charges its pool; the dash-jump lands; a ledge met
+    // The dash runs along the facing and charges its pool; the dash-jump lands; a ledge met
     // high above the ground is grabbed, and stick forward climbs it.
     [Fact]
     public void Moves_DashDashJumpAndLedge()
@@ -337,8 +337,8 @@ public class HeroTests
         facing.transform.position = at + Vector3.left + Vector3.forward;
     }
 
-    // Job 6: a sword swing and an arrow damage an enemy of the wave; the kill is counted as ranged.
-    // Job 14: the two hits make a combo of 2, kept as the level's best; a hit taken ends it.
+    // A sword swing and an arrow damage an enemy of the wave; the kill is counted as ranged.
+    // The two hits make a combo of 2, kept as the level's best; a hit taken ends it.
     [Fact]
     public void Hits_SwordAndArrowKillAnEnemy()
     {

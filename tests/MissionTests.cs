@@ -24,7 +24,7 @@ public class MissionTests
         e.AddListener(() => log.Add(what));
     }
 
-    // Job 9: OnMissionStart starts the sub-wave; its points take enemies from the pool (delay 2,
+    // OnMissionStart starts the sub-wave; its points take enemies from the pool (delay 2,
     // delta 1, cap 2: at 2 s and 3 s, the third waits for a death); deaths free slots, the last ends
     // the sub-wave and then the mission; the dead go back to the pool.
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Progress and saved data (job 12): start-up with and without saved data, level-up, resources,
+/// Progress and saved data: start-up with and without saved data, level-up, resources,
 /// diamond chances, statistics and test mode, through GameData as the start builds it.
 /// </summary>
 public class ProgressTests

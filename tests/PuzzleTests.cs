@@ -73,7 +73,7 @@ public class PuzzleTests
         return true;
     }
 
-    // Job 11: the board is laid out (markers on the final tiles at their own height, totems on the
+    // The board is laid out (markers on the final tiles at their own height, totems on the
     // start tiles); swipes slide totems into empty neighbours; solving a round fires its event and
     // lays out the next round.
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Tutorials, achievements and the combo counter (job 14): first-play and armoury steps run by their
+/// Tutorials, achievements and the combo counter: first-play and armoury steps run by their
 /// managers through the host loop, achievement slots read from PlayerPrefs, and HudCounter.
 /// </summary>
 public class TutorialTests
