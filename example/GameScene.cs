@@ -25,8 +25,8 @@ public static class GameScene
         GameObject go = new GameObject("GameData");
         go.SetActive(false);
         GameData gameData = go.AddComponent<GameData>();
-        string text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "GameData.json"));
-        JsonUtility.FromJsonOverwrite(text, gameData);
+        string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "GameData.json"));
+        JsonUtility.FromJsonOverwrite(json, gameData);
         if (inspector != null)
         {
             inspector(gameData);
