@@ -22,8 +22,8 @@ public class ArmourManager : MonoBehaviour
 	InventorySystem inventorySystem;
 	public UpgradeReqiredPopUp upgradeReqiredPop;
 	public ArmourUpgradePopUp armourUpgradePopUp;
-	ArmourSchematics compareSwordSchematics;
-	ArmourProgress compareSwordProgress;
+	ArmourSchematics compareArmourSchematics;
+	ArmourProgress compareArmourProgress;
 	public ArmourComparePopUp bowComparePop;
 	public RepairPopUp repairPopUp;
 	public Scrollbar scrollbar;
@@ -84,17 +84,17 @@ public class ArmourManager : MonoBehaviour
 	/// First half of a compare: this remembers the armour, and the next slot click opens the popup
 	/// against it.
 	/// </summary>
-	public void Compare(ArmourSchematics swordSchematics, ArmourProgress swordProgress)
+	public void Compare(ArmourSchematics schematics, ArmourProgress progress)
 	{
 		canShowCompare = true;
-		this.compareSwordSchematics = swordSchematics;
-		this.compareSwordProgress = swordProgress;
+		this.compareArmourSchematics = schematics;
+		this.compareArmourProgress = progress;
 	}
 
-	public void OnClickSchematicsUI(ArmourSchematics swordSchematics, ArmourProgress swordProgress)
+	public void OnClickSchematicsUI(ArmourSchematics schematics, ArmourProgress progress)
 	{
 		// The remembered armour goes on side 1 and the clicked armour on side 2.
-		bowComparePop.Show(compareSwordSchematics, compareSwordProgress, swordSchematics, swordProgress);
+		bowComparePop.Show(compareArmourSchematics, compareArmourProgress, schematics, progress);
 		canShowCompare = false;
 	}
 

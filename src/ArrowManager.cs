@@ -24,8 +24,8 @@ public class ArrowManager : MonoBehaviour
     public ArrowUpgradePopUp arrowUpgradePopUp;
     public Scrollbar scrollbar;
 
-    ArrowSchematics compareSwordSchematics;
-    ArrowProgress compareSwordProgress;
+    ArrowSchematics compareArrowSchematics;
+    ArrowProgress compareArrowProgress;
     public ArrowComparePopUp bowComparePop;
     [HideInInspector]
     public bool canShowCompare;
@@ -88,18 +88,18 @@ public class ArrowManager : MonoBehaviour
     /// First half of a comparison. The flag makes the next row click open the compare popup instead
     /// of toggling that row's info.
     /// </summary>
-    public void Compare(ArrowSchematics swordSchematics, ArrowProgress swordProgress)
+    public void Compare(ArrowSchematics schematics, ArrowProgress progress)
     {
         canShowCompare = true;
-        compareSwordSchematics = swordSchematics;
-        compareSwordProgress = swordProgress;
+        compareArrowSchematics = schematics;
+        compareArrowProgress = progress;
     }
 
-    public void OnClickSchematicsUI(ArrowSchematics swordSchematics, ArrowProgress swordProgress)
+    public void OnClickSchematicsUI(ArrowSchematics schematics, ArrowProgress progress)
     {
         // The remembered arrow goes in slot 1 and the clicked one in slot 2. The flag is cleared
         // so that one Compare gives one popup.
-        bowComparePop.Show(compareSwordSchematics, compareSwordProgress, swordSchematics, swordProgress);
+        bowComparePop.Show(compareArrowSchematics, compareArrowProgress, schematics, progress);
         canShowCompare = false;
     }
 

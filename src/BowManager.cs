@@ -22,8 +22,8 @@ public class BowManager : MonoBehaviour
     private int currentSelectedPanel;
     private bool lerpPanel;
 
-    BowSchematics compareSwordSchematics;
-    BowProgress compareSwordProgress;
+    BowSchematics compareBowSchematics;
+    BowProgress compareBowProgress;
     public Scrollbar scrollbar;
     public BowComparePopUp bowComparePop;
     public RepairPopUp repairPopUp;
@@ -88,17 +88,17 @@ public class BowManager : MonoBehaviour
     /// The remembered bow becomes slot 1. The next row click opens the compare popup instead of
     /// toggling info.
     /// </summary>
-    public void Compare(BowSchematics swordSchematics, BowProgress swordProgress)
+    public void Compare(BowSchematics schematics, BowProgress progress)
     {
         canShowCompare = true;
-        compareSwordSchematics = swordSchematics;
-        compareSwordProgress = swordProgress;
+        compareBowSchematics = schematics;
+        compareBowProgress = progress;
     }
 
-    public void OnClickSchematicsUI(BowSchematics swordSchematics, BowProgress swordProgress)
+    public void OnClickSchematicsUI(BowSchematics schematics, BowProgress progress)
     {
         // The flag is cleared so that one Compare gives one popup.
-        bowComparePop.Show(compareSwordSchematics, compareSwordProgress, swordSchematics, swordProgress);
+        bowComparePop.Show(compareBowSchematics, compareBowProgress, schematics, progress);
         canShowCompare = false;
     }
 
