@@ -71,9 +71,9 @@ public class ArmourSchematicUI : SchematicUI
 
 		// HideInfoObject resets every slot, this one included, so the flag is saved first and then
 		// flipped. A second click on the same slot closes its info.
-		bool isShow = isShowingInfo;
+		bool wasShowingInfo = isShowingInfo;
 		armourManager.HideInfoObject();
-		isShowingInfo = isShow;
+		isShowingInfo = wasShowingInfo;
 		isShowingInfo = !isShowingInfo;
 		infoObject.SetActive(isShowingInfo);
 		MarkSelected(true);
@@ -88,9 +88,9 @@ public class ArmourSchematicUI : SchematicUI
 		// currentLevel is 1-based, so used directly as an index it reads the next level: level 2
 		// reads entry 2, the data for level 3.
 		int newLevel = armourProgress.currentLevel;
-		bool hii = armourSchematics.schematicsLevelDatas[newLevel].attributeValue <= GameData.Instance.GetAttributePoint(armourSchematics.attributeType);
-		bool hi = armourSchematics.schematicsLevelDatas[newLevel].playerLevelReq <= GameData.Instance.GetPlayerLvl();
-		if(hii && hi)
+		bool meetsAttributeReq = armourSchematics.schematicsLevelDatas[newLevel].attributeValue <= GameData.Instance.GetAttributePoint(armourSchematics.attributeType);
+		bool meetsPlayerLevelReq = armourSchematics.schematicsLevelDatas[newLevel].playerLevelReq <= GameData.Instance.GetPlayerLvl();
+		if(meetsAttributeReq && meetsPlayerLevelReq)
         {
 			armourManager.ShowUpgradePopUp(this,armourSchematics, armourProgress);
 		}

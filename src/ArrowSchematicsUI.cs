@@ -75,9 +75,9 @@ public class ArrowSchematicsUI : SchematicUI
         // HideInfoObject collapses every row, including this one. The state is saved before that
         // call and restored after, then flipped. Clicking an open row closes it, and clicking a
         // closed row opens it alone.
-        bool tomggleInfo = isShowingInfo;
+        bool wasShowingInfo = isShowingInfo;
         arrowManager.HideInfoObject();
-        isShowingInfo = tomggleInfo;
+        isShowingInfo = wasShowingInfo;
         isShowingInfo = !isShowingInfo;
 
         infoObject.SetActive(isShowingInfo);
@@ -95,16 +95,16 @@ public class ArrowSchematicsUI : SchematicUI
     {
         // currentLevel is 1-based. Used as an index without change, it points to the next level's
         // data, which must exist.
-        int childIndex = arrowProgress.currentLevel;
-        bool attributeCheck = arrowSchematics.schematicsLevelDatas[childIndex].attributeValue <= GameData.Instance.GetAttributePoint(arrowSchematics.attributeType);
-        bool playerLevelCheck = arrowSchematics.schematicsLevelDatas[childIndex].playerLevelReq <= GameData.Instance.GetPlayerLvl();
+        int nextLevelIndex = arrowProgress.currentLevel;
+        bool attributeCheck = arrowSchematics.schematicsLevelDatas[nextLevelIndex].attributeValue <= GameData.Instance.GetAttributePoint(arrowSchematics.attributeType);
+        bool playerLevelCheck = arrowSchematics.schematicsLevelDatas[nextLevelIndex].playerLevelReq <= GameData.Instance.GetPlayerLvl();
 
         // Both the attribute check and the player level check must pass. Otherwise the popup lists
         // what is missing.
         if ((attributeCheck && playerLevelCheck))
             arrowManager.ShowUpgradePopUp(this, arrowSchematics, arrowProgress);
         else
-            arrowManager.ShowReqUpgradePopUp(arrowSchematics.attributeType, arrowSchematics.schematicsLevelDatas[childIndex].attributeValue, arrowSchematics.schematicsLevelDatas[childIndex].playerLevelReq);
+            arrowManager.ShowReqUpgradePopUp(arrowSchematics.attributeType, arrowSchematics.schematicsLevelDatas[nextLevelIndex].attributeValue, arrowSchematics.schematicsLevelDatas[nextLevelIndex].playerLevelReq);
     }
 
     public void OnCompareClick()

@@ -140,7 +140,7 @@ public class BowSchematicsUI : SchematicUI {
 	{
 		// The snapshot is taken before Equip, so it records the loadout as it was before this bow
 		// was equipped.
-		string s = JsonUtility.ToJson(new PlayerAnalytics {
+		string playerAnalyticsData = JsonUtility.ToJson(new PlayerAnalytics {
 			levelNo = GameData.Instance.plrLvlUpData.levelNo,
 			sword = GameData.Instance.inventorySystem.currentSwordProgress.modalIndex,
 			swordLvl = GameData.Instance.inventorySystem.currentSwordProgress.currentLevel,
@@ -167,7 +167,7 @@ public class BowSchematicsUI : SchematicUI {
 			if (!Application.isEditor) {
                 Analytics.CustomEvent("BowEquipped",new System.Collections.Generic.Dictionary<string, object>
                 {
-					{"PlyrData", s},
+					{"PlyrData", playerAnalyticsData},
 					{"LvlNo", GameData.Instance.missionsData.currentMissionData.levelNo},
                     {"Bow", this.bowSchematics.modelIndex},
                     {"BowLvl", this.bowProgress.currentLevel},

@@ -68,7 +68,7 @@ public class BowUpgradePopUp : UpgradePopUp {
 	/// </summary>
 	public override void UpgradeItem()
 	{
-		string s = JsonUtility.ToJson(new PlayerAnalytics {
+		string playerData = JsonUtility.ToJson(new PlayerAnalytics {
 			levelNo = GameData.Instance.plrLvlUpData.levelNo,
 			sword = GameData.Instance.inventorySystem.currentSwordProgress.modalIndex,
 			swordLvl = GameData.Instance.inventorySystem.currentSwordProgress.currentLevel,
@@ -86,7 +86,7 @@ public class BowUpgradePopUp : UpgradePopUp {
 		if (!Application.isEditor) {
             Analytics.CustomEvent("BowUpgraded",new System.Collections.Generic.Dictionary<string, object>
             {
-				{"PlyrData", s},
+				{"PlyrData", playerData},
 				{"LvlNo", GameData.Instance.missionsData.currentMissionData.levelNo},
 				{"BowUpgr", this.bowSchematics.modelIndex},
 				{"BowLvl",  this.bowProgress.currentLevel},
