@@ -387,28 +387,28 @@ public class Abhimanyu : StateMachine
         Debug.DrawLine(m_transform.position + m_raycastOffset2, m_transform.position + m_raycastOffset2 - Vector3.up);
         Debug.DrawLine(m_transform.position + m_raycastOffset3, m_transform.position + m_raycastOffset3 - Vector3.up);
         RaycastHit hit1, hit2, hit3;
-        bool b1 = Physics.Raycast(m_transform.position + m_raycastOffset1, Vector3.down, out hit1, 100, 1<<8);
-        bool b2 = Physics.Raycast(m_transform.position + m_raycastOffset2, Vector3.down, out hit2, 100, 1<<8);
-        bool b3 = Physics.Raycast(m_transform.position + m_raycastOffset3, Vector3.down, out hit3, 100, 1<<8);
+        bool hasHit1 = Physics.Raycast(m_transform.position + m_raycastOffset1, Vector3.down, out hit1, 100, 1<<8);
+        bool hasHit2 = Physics.Raycast(m_transform.position + m_raycastOffset2, Vector3.down, out hit2, 100, 1<<8);
+        bool hasHit3 = Physics.Raycast(m_transform.position + m_raycastOffset3, Vector3.down, out hit3, 100, 1<<8);
 
         //Check close
         RaycastHit closeHit;
-        bool b;
-        // A ray that misses reports distance 0 and can win here. b carries that ray's hit flag, so
+        bool hasHit;
+        // A ray that misses reports distance 0 and can win here. hasHit carries that ray's hit flag, so
         // a win by a miss reads as not grounded.
         if(hit1.distance < hit2.distance)
         {
             closeHit = hit1.distance < hit3.distance?hit1:hit3;
-            b = hit1.distance < hit3.distance?b1:b3;
+            hasHit = hit1.distance < hit3.distance?hasHit1:hasHit3;
         }
         else
         {
             closeHit = hit2.distance < hit3.distance?hit2:hit3;
-            b = hit2.distance < hit3.distance?b2:b3;
+            hasHit = hit2.distance < hit3.distance?hasHit2:hasHit3;
         }
         // When the nearest ray missed, the distance is the full ray length.
         m_distanceFromGround = 100;
-        if(b)
+        if(hasHit)
         {
            
             m_onGround = closeHit.distance < 1.2f;
@@ -430,9 +430,9 @@ public class Abhimanyu : StateMachine
         }
         // A miss reports distance 0, so the farthest ray is a miss only when all three missed:
         // then, as above, not grounded at the full ray length.
-        b = b1 || b2 || b3;
-        m_onGroundFar = b && closeHit.distance < 1.2f;
-        m_distanceFromGroundFar = b ? closeHit.distance - 1f : 100;
+        hasHit = hasHit1 || hasHit2 || hasHit3;
+        m_onGroundFar = hasHit && closeHit.distance < 1.2f;
+        m_distanceFromGroundFar = hasHit ? closeHit.distance - 1f : 100;
         
 
         m_animator.SetBool("Falling", !m_onGround);

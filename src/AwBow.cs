@@ -111,14 +111,14 @@ public class AwBow : AwState
 	private void SelectTarget()
 	{
 		// Taken before m_target changes, so a large jump can be detected below.
-		Vector3 defTargetPos = m_target.position;
+		Vector3 oldTargetPos = m_target.position;
 
 		if (SpawnManager.Instance == null)
 		{
 			float y = m_defaultRangedTarget.position.y;
-			Vector3 vector = this.m_transform.position + this.m_transform.forward * 70f;
-			vector.y = y;
-			m_defaultRangedTarget.position = vector;
+			Vector3 aheadPos = this.m_transform.position + this.m_transform.forward * 70f;
+			aheadPos.y = y;
+			m_defaultRangedTarget.position = aheadPos;
 
 			canArrowFollow = false;
 			m_target = m_defaultRangedTarget;
@@ -134,9 +134,9 @@ public class AwBow : AwState
 		if (enemy == null)
 		{
 			float y = m_defaultRangedTarget.position.y;
-			Vector3 vector = this.m_transform.position + this.m_transform.forward * 70f;
-			vector.y = y;
-			m_defaultRangedTarget.position = vector;
+			Vector3 aheadPos = this.m_transform.position + this.m_transform.forward * 70f;
+			aheadPos.y = y;
+			m_defaultRangedTarget.position = aheadPos;
 
 			canArrowFollow = false;
 			m_target = m_defaultRangedTarget;
@@ -163,7 +163,7 @@ public class AwBow : AwState
 
 		// If the new target is more than 4 units from the old one, the aim weight is set to 0.3.
 		// DoLateUpdate then raises it again at m_ikWeightLerp per second.
-		if ((defTargetPos - m_target.position).sqrMagnitude > 4.0f * 4.0f)
+		if ((oldTargetPos - m_target.position).sqrMagnitude > 4.0f * 4.0f)
 		{
 			m_aimIK.solver.IKPositionWeight = 0.3f;
 		}
