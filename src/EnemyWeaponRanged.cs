@@ -27,8 +27,7 @@ public class EnemyWeaponRanged : EnemyWeapon {
 			Debug.LogError (name + " pool could not be found " + m_pool);
 			return;
 		}
-		GameObject temp = pool.SpawnItem();
-		m_Enemy.m_activeRangedAmmo = temp.GetComponent<EnemyWeaponRangedAmmo>();
+		m_Enemy.m_activeRangedAmmo = pool.SpawnItem().GetComponent<EnemyWeaponRangedAmmo>();
 		if(m_Enemy.m_activeRangedAmmo == null)
 		{
 			Debug.LogError (name + " pool could not spawn " + m_pool);
@@ -58,10 +57,10 @@ public class EnemyWeaponRanged : EnemyWeapon {
         // the scalar is 1 + pS * 0.5. At max level it is 1 + pS.
         float numSteps = m_Enemy.currentEnemyLvl / config.stepValue;
         float maxSteps = config.maxLvl / config.stepValue;
-        float scallar = 1f + (config.pS) * (numSteps / maxSteps);
+        float scalar = 1f + (config.pS) * (numSteps / maxSteps);
 
 		// The aim point is offset by a random point within a sphere of radius m_precision.
-		m_Enemy.m_activeRangedAmmo.Fire(m_damage, scallar, Random.insideUnitSphere * m_precision, m_pool);
+		m_Enemy.m_activeRangedAmmo.Fire(m_damage, scalar, Random.insideUnitSphere * m_precision, m_pool);
 		m_Enemy.m_activeRangedAmmo = null;
 	}
 }

@@ -40,7 +40,7 @@ public class EnemyWeaponRangedAmmo : MonoBehaviour {
 
 	public float m_blastDelayDespawn;
 
-	private float speedMofier = 1f;
+	private float speedModifier = 1f;
 
 
 	private Transform m_transform;
@@ -112,9 +112,9 @@ public class EnemyWeaponRangedAmmo : MonoBehaviour {
 			m_particleMeshes = m_particle.gameObject.GetComponentsInChildren<MeshRenderer>();
 		}
 	}
-	public void Fire(float damage, float speedMofier,Vector3 sphere,string pool)
+	public void Fire(float damage, float speedModifier,Vector3 aimOffset,string pool)
 	{
-		this.speedMofier = speedMofier;
+		this.speedModifier = speedModifier;
 		m_onFire.Invoke();
         m_fired = true;
 		m_timer = m_timeToDie;
@@ -133,11 +133,11 @@ public class EnemyWeaponRangedAmmo : MonoBehaviour {
 		m_rigidbody.useGravity = false;
 		m_collider.enabled = true;
 		// The precision offset only applies here. Homing later steers at the exact point.
-		Vector3 targetPos = ammoTarget.position + sphere + Vector3.up*targetHeight;
+		Vector3 targetPos = ammoTarget.position + aimOffset + Vector3.up*targetHeight;
 		targetPos -= m_transform.position;
 		targetPos.Normalize();
 		m_transform.rotation = Quaternion.LookRotation(targetPos);
-		m_rigidbody.AddForce(targetPos * m_velocity*speedMofier);
+		m_rigidbody.AddForce(targetPos * m_velocity*speedModifier);
 	}
 	void LateUpdate()
 	{
@@ -165,7 +165,7 @@ public class EnemyWeaponRangedAmmo : MonoBehaviour {
 			m_transform.rotation = Quaternion.LookRotation(targetPos);
 			// Blends a fraction m_followLerp * deltaTime of the way each frame. With 0.1 at 60 fps
 			// that is about 0.0017, so turns are slow.
-			m_rigidbody.velocity = Vector3.Lerp(m_rigidbody.velocity, targetPos * m_velocity *speedMofier, m_followLerp*Time.deltaTime);
+			m_rigidbody.velocity = Vector3.Lerp(m_rigidbody.velocity, targetPos * m_velocity *speedModifier, m_followLerp*Time.deltaTime);
 		}
 		m_timer -= Time.deltaTime;
 		if (m_timer <= 0f)

@@ -11,14 +11,14 @@ public class EnemyWeaponSupportRanged : MonoBehaviour {
 	protected float m_precision;
 
 	private bool m_supporting = false;
-	private EnemySupport m_landoo;
+	private EnemySupport m_enemy;
 	public Transform m_ammoSpawnAt;
 	public string m_pool;
 
 
 	void Awake()
 	{
-		m_landoo = GetComponentInParent<EnemySupport>();
+		m_enemy = GetComponentInParent<EnemySupport>();
 	}
 
 
@@ -35,13 +35,12 @@ public class EnemyWeaponSupportRanged : MonoBehaviour {
 		}
 
 		// Ammo still held from an unfired support is reused instead of spawning another.
-		if(m_landoo.enemyactiveSupportRangedAmmo == null)
+		if(m_enemy.enemyactiveSupportRangedAmmo == null)
 		{
-			GameObject temp = pool.SpawnItem();
-			m_landoo.enemyactiveSupportRangedAmmo = temp.GetComponent<EnemySupportRangedAmmo>();
+			m_enemy.enemyactiveSupportRangedAmmo = pool.SpawnItem().GetComponent<EnemySupportRangedAmmo>();
 		}
 
-		if(m_landoo.enemyactiveSupportRangedAmmo == null)
+		if(m_enemy.enemyactiveSupportRangedAmmo == null)
 		{
 			Debug.LogError (name + " pool could not spawn " + m_pool);
 			return;
@@ -49,19 +48,19 @@ public class EnemyWeaponSupportRanged : MonoBehaviour {
 
 		// With no damaged comrade, it returns before m_supporting is set, so EndSupport fires
 		// nothing. The spawned ammo stays held for the next call.
-		Transform target = m_landoo.GetDamagedEnemy();
+		Transform target = m_enemy.GetDamagedEnemy();
         if (target == null)
         {
             Debug.LogError("Damage Enemy not found");
             return;
         }
-		m_landoo.enemyactiveSupportRangedAmmo.Arm(m_pool, target);
+		m_enemy.enemyactiveSupportRangedAmmo.Arm(m_pool, target);
 		m_supporting = true;
-		m_landoo.enemyactiveSupportRangedAmmo.transform.localScale = Vector3.one;
-		m_landoo.enemyactiveSupportRangedAmmo.transform.parent = m_ammoSpawnAt;
+		m_enemy.enemyactiveSupportRangedAmmo.transform.localScale = Vector3.one;
+		m_enemy.enemyactiveSupportRangedAmmo.transform.parent = m_ammoSpawnAt;
 		// must happen after parent assignment
-		m_landoo.enemyactiveSupportRangedAmmo.transform.localPosition = Vector3.zero;
-		m_landoo.enemyactiveSupportRangedAmmo.transform.localRotation = Quaternion.identity;
+		m_enemy.enemyactiveSupportRangedAmmo.transform.localPosition = Vector3.zero;
+		m_enemy.enemyactiveSupportRangedAmmo.transform.localRotation = Quaternion.identity;
 	}
 
 	public void EndSupport()
@@ -71,14 +70,14 @@ public class EnemyWeaponSupportRanged : MonoBehaviour {
 			return;
 		m_supporting = false;
 		EnemyLvlConfig config = GameData.Instance.enemyLvlConfig;
-		float numSteps = m_landoo.currentEnemyLvl/config.stepValue;
+		float numSteps = m_enemy.currentEnemyLvl/config.stepValue;
 		float maxSteps = config.maxLvl/config.stepValue;
 		// Same level scalar as the ranged weapon. For example, level 25, step 5 and max 50 give 1
 		// + pS * 0.5.
-		float scallar = 1f + (config.pS)*(numSteps/maxSteps);
+		float scalar = 1f + (config.pS)*(numSteps/maxSteps);
 
         Debug.Log("Support End ");
-		m_landoo.enemyactiveSupportRangedAmmo.Fire(m_support, scallar, Random.insideUnitSphere * m_precision, m_pool);
-		m_landoo.enemyactiveSupportRangedAmmo = null;
+		m_enemy.enemyactiveSupportRangedAmmo.Fire(m_support, scalar, Random.insideUnitSphere * m_precision, m_pool);
+		m_enemy.enemyactiveSupportRangedAmmo = null;
 	}
 }
