@@ -105,9 +105,9 @@ public class DronaFireArea : MonoBehaviour
 	}
 
 
-	public void SetRotationSpeed (float rotation)
+	public void SetRotationSpeed (float speed)
 	{
-		m_rotationSpeed = rotation;
+		m_rotationSpeed = speed;
 	}
 
 	public void OnAbhimanyuTraped (DronaFireTrap trap)

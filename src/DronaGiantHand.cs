@@ -166,9 +166,9 @@ public class DronaGiantHand : MonoBehaviour
     private void Update()
     {
         // The vector points from Abhimanyu to the hand, and zeroing y keeps the turn to yaw only.
-        Vector3 abhiPos = m_transform.position - m_abhimanyu.position;
-        abhiPos.y = 0;
-        Quaternion desiredQ = Quaternion.LookRotation(abhiPos, Vector3.up);
+        Vector3 fromAbhimanyu = m_transform.position - m_abhimanyu.position;
+        fromAbhimanyu.y = 0;
+        Quaternion desiredQ = Quaternion.LookRotation(fromAbhimanyu, Vector3.up);
         // At 60 fps with speed 3, each frame covers about 5% of the remaining angle.
         desiredQ = Quaternion.Lerp(m_transform.rotation, desiredQ, Time.deltaTime*m_lookAtSpeed);
         m_transform.rotation = desiredQ;

@@ -96,10 +96,10 @@ public class DronaWalaChakaryvu : MonoBehaviour
 
 
                 Quaternion rotation = Quaternion.Euler(0, i * m_gapBetweenMS, 0);
-                Vector3 po = m_centerPivot.position + rotation * direction;
-                mudSoldier.transform.position = po;
+                Vector3 position = m_centerPivot.position + rotation * direction;
+                mudSoldier.transform.position = position;
                 // Each soldier faces outward along its own radius.
-                go.transform.LookAt(po + rotation * direction);
+                go.transform.LookAt(position + rotation * direction);
 
                 m_mudSoldiers.Add(mudSoldier);
             }
@@ -124,16 +124,16 @@ public class DronaWalaChakaryvu : MonoBehaviour
         for (int i = 0; i < m_archers.Count; i++)
         {
 			Quaternion rotation = Quaternion.Euler(0, -offset + i * m_gapBetweenArchers, 0);
-            Vector3 po = m_centerPivot.position + rotation * direction;
+            Vector3 position = m_centerPivot.position + rotation * direction;
 
             // Setup teleports the archers; later calls make them walk through the "GoTo" state.
             if (moveDirectly)
             {
-                m_archers[i].m_transform.position = po;
+                m_archers[i].m_transform.position = position;
             }
             else 
             {
-                m_archers[i].m_goToPoint = po;
+                m_archers[i].m_goToPoint = position;
                 m_archers[i].RequestState("GoTo");
             }
         }

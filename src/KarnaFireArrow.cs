@@ -44,9 +44,9 @@ public class KarnaFireArrow : MonoBehaviour {
         m_hitGround = false;
 
         m_projectile.gameObject.SetActive(true);
-        KarnaFireArrowProjectile temp = m_projectile.GetComponent<KarnaFireArrowProjectile>();
-        temp.isCollide = false;
-        temp.damage = damage;
+        KarnaFireArrowProjectile projectile = m_projectile.GetComponent<KarnaFireArrowProjectile>();
+        projectile.isCollide = false;
+        projectile.damage = damage;
         // Higher ids start higher, so a volley lands staggered. With the defaults, id 0 starts at
         // 8 and id 2 at 14.
         m_projectile.localPosition = Vector3.up * m_baseHeight + Vector3.up * m_heightDelta * id;
