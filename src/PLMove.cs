@@ -26,8 +26,8 @@ public class PLMove : PLState
 
             NavMeshHit hit;
             // It only logs when no NavMesh point lies within 6 units; the move still goes ahead.
-            bool res = NavMesh.SamplePosition(m_transform.position, out hit, 6, NavMesh.AllAreas);
-            if (!res)
+            bool onNavMesh = NavMesh.SamplePosition(m_transform.position, out hit, 6, NavMesh.AllAreas);
+            if (!onNavMesh)
             {
                 Debug.LogError(name + " Landoo might not be on Nav Mesh at spawn.");
             }

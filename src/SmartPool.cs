@@ -24,7 +24,7 @@ public class SmartPool : MonoBehaviour
         }
         else
         {
-            item = (GameObject)Instantiate(m_prefab);
+            item = Instantiate(m_prefab);
         }
 
         item.SetActive(true);

@@ -80,7 +80,7 @@ public class SpawnManager : MonoBehaviour
         Vector3 position = abhiPosition.position;
         Enemy result = null;
         // Starting at infinity lets the first eligible enemy always win.
-        float num = float.PositiveInfinity;
+        float closestSqrDistance = float.PositiveInfinity;
 
         for (int i = 0; i < m_spawnedEnemys.Count; i++)
         {
@@ -119,9 +119,9 @@ public class SpawnManager : MonoBehaviour
 
             // Squared distance orders enemies the same as distance and skips the square root.
             float sqrMagnitude = (position - enemy.m_transform.position).sqrMagnitude;
-            if (sqrMagnitude < num)
+            if (sqrMagnitude < closestSqrDistance)
             {
-                num = sqrMagnitude;
+                closestSqrDistance = sqrMagnitude;
                 result = enemy;
             }
         }

@@ -57,30 +57,30 @@ public class SpawnPoint : MonoBehaviour
             Debug.LogError(base.name + " SpawnPoint pool assigned is not there " + m_enemyPool);
             return null;
         }
-        GameObject gameObject = pool.SpawnItem();
-        if (gameObject == null)
+        GameObject spawnedObject = pool.SpawnItem();
+        if (spawnedObject == null)
         {
             Debug.LogError(name + " SpawnPoint could not spawn landoo from pool " + m_enemyPool);
             return null;
         }
-        Enemy component = gameObject.GetComponent<Enemy>();
+        Enemy enemy = spawnedObject.GetComponent<Enemy>();
         // If any config name is empty, the hidden numeric IDs are used for all three. Otherwise
         // the names are used.
         if (m_angleConfigName == string.Empty || m_followConfigName == string.Empty || m_tauntConfigName == string.Empty)
         {
-            component.Reset(this.gameObject.GetInstanceID(), m_angleConfigID, m_followConfigID, m_hittableType, m_tauntConfigID);
+            enemy.Reset(this.gameObject.GetInstanceID(), m_angleConfigID, m_followConfigID, m_hittableType, m_tauntConfigID);
         }
         else
         {
-            component.Reset(this.gameObject.GetInstanceID(), m_angleConfigName, m_followConfigName, m_hittableType, m_tauntConfigName);
+            enemy.Reset(this.gameObject.GetInstanceID(), m_angleConfigName, m_followConfigName, m_hittableType, m_tauntConfigName);
         }
-        component.SetPool(m_enemyPool);
-        component.m_transform.position = base.transform.position;
+        enemy.SetPool(m_enemyPool);
+        enemy.m_transform.position = base.transform.position;
         Vector3 position = Abhimanyu.Instance.m_transform.position;
         // Flattening the target height keeps the enemy upright, turning it only around the
         // vertical axis.
         position.y = base.transform.position.y;
-        component.m_transform.LookAt(position);
-        return component;
+        enemy.m_transform.LookAt(position);
+        return enemy;
     }
 }
