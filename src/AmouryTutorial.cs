@@ -45,9 +45,8 @@ public class AmouryTutorial : MarketplaceTutorial
         {
             for (int i = 0; i < buttonsToClick.Count; i++)
             {
-                int closureIndex = i;
                 // Drops every listener code added to the button, not only the ones added here.
-                buttonsToClick[closureIndex].onClick.RemoveAllListeners();
+                buttonsToClick[i].onClick.RemoveAllListeners();
             }
         }
     }

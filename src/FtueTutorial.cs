@@ -46,9 +46,8 @@ public class FtueTutorial : Tutorial
         {
             for (int i = 0; i < buttonsToClick.Count; i++)
             {
-                int closureIndex = i;
                 // Also clears the listeners other code added to these buttons.
-                buttonsToClick[closureIndex].onClick.RemoveAllListeners();
+                buttonsToClick[i].onClick.RemoveAllListeners();
             }
         }
     }

@@ -41,12 +41,12 @@ public class HudCounter : MonoBehaviour {
         isComboAchieved = false;
     }
 
-    public void Increase(int m_hitCounter)
+    public void Increase(int hitCount)
     {
-        m_text.text = "x" + m_hitCounter;
+        m_text.text = "x" + hitCount;
         m_animator.SetTrigger("Increase");
 
-        PlayEffect(m_hitCounter);
+        PlayEffect(hitCount);
 
         if (comboAchievements != null)
         {
@@ -55,7 +55,7 @@ public class HudCounter : MonoBehaviour {
             // Searching from the end means the later entry wins when two share a value.
             for (int i = comboAchievements.Length-1; i >= 0; i--)
             {
-                if (m_hitCounter == comboAchievements[i].value)
+                if (hitCount == comboAchievements[i].value)
                 {
 					comboAchieText.text = comboAchievements [i].info;
                     comboAchieAnim.SetTrigger("Show");
@@ -72,21 +72,20 @@ public class HudCounter : MonoBehaviour {
     /// <summary>
     /// A decrease plays no effects and checks no achievements.
     /// </summary>
-    public void Decrease(int m_hitCounter)
+    public void Decrease(int hitCount)
     {
-        m_text.text = "x" + m_hitCounter;
+        m_text.text = "x" + hitCount;
         m_animator.SetTrigger("Decrease");
     }
 
-    private void PlayEffect(int m_hitCounter)
+    private void PlayEffect(int hitCount)
     {
-        int counter = m_hitCounter;
         // Every effect whose threshold is at or below the counter plays, on every increase.
         // Thresholds {5,10,20} with counter 12 play effects 0 and 1. m_effects must be at least as
         // long as m_effectsTriggerValue.
         for (int i = m_effectsTriggerValue.Length - 1; i >= 0; i--)
         {
-            if (m_effectsTriggerValue[i] <= counter)
+            if (m_effectsTriggerValue[i] <= hitCount)
             {
                 m_effects[i].Play();
             }
