@@ -187,7 +187,7 @@ public class AlignTotemsPuzzle : MonoBehaviour
 
     public Vector3 CalcMovePositionForTotem(Transform t, Vector3 vel)
     {
-        Totems otherInfo = GetTotemData(t);
+        Totems totemInfo = GetTotemData(t);
 
         Vector3 newPos = Vector3.zero;
 
@@ -221,7 +221,7 @@ public class AlignTotemsPuzzle : MonoBehaviour
         int newIndex = 0;
         if(dirToMove != Direction.NONE)
         {
-            newIndex = GetNewPositionInDirection(dirToMove, otherInfo.curPos);
+            newIndex = GetNewPositionInDirection(dirToMove, totemInfo.curPos);
         }
 
         if(1 <= newIndex && newIndex <= 9)
