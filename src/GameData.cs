@@ -723,8 +723,8 @@ public class GameData : MonoBehaviour {
     public float GetDamageChange (int cur_str) {
         return plrLvlUpDataScri.GetDamageChange (cur_str);
     }
-    public float GetHealthPointChange (int cur_diff) {
-        return plrLvlUpDataScri.GetHealthPointChange (cur_diff);
+    public float GetHealthPointChange (int cur_def) {
+        return plrLvlUpDataScri.GetHealthPointChange (cur_def);
     }
 
     public void CheckEnemiesKilledByUnitTypeProgress (int level, EnemyName enemyName, int count) {

@@ -77,7 +77,7 @@ public class PlayerLevelUpDataScriptable : ScriptableObject {
         return 1 + cur_str * damagePerStr;
     }
 
-    public float GetHealthPointChange (int cur_diff) {
-        return 1 + cur_diff * healthPointPerDef;
+    public float GetHealthPointChange (int cur_def) {
+        return 1 + cur_def * healthPointPerDef;
     }
 }
